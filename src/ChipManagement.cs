@@ -81,8 +81,8 @@ namespace BootISP
                             ChipInfo chip = new ChipInfo();
                             chip.Name = reader.GetAttribute("name");
                             chip.Family = reader.GetAttribute("family");
-                            // The reader runs on to the end of the file. Every chipinfo or config
-                            // start element after the chip tag is handled, and each reader method
+                            // The reader runs on to the end of the file. Every start element named
+                            // in the switch below after the chip tag is handled, and each reader method
                             // ends with Skip so this loop resumes after that element.
                             while (reader.Read())
                             {
@@ -90,14 +90,26 @@ namespace BootISP
                                 {
                                     switch (reader.Name)
                                     {
-                                        // displayname is matched here but not read.
                                         case "displayname":
+                                            chip.DisplayName = reader.ReadElementContentAsString();
                                             break;
                                         case "chipinfo":
                                             ReadChipInfo(reader, chip);
                                             break;
                                         case "config":
                                             ReadConfigInfo(reader, chip);
+                                            break;
+                                        case "burner":
+                                            ReadBurnerInfo(reader, chip);
+                                            break;
+                                        case "timing":
+                                            ReadTimingInfo(reader, chip);
+                                            break;
+                                        case "compiler":
+                                            ReadCompilerInfo(reader, chip);
+                                            break;
+                                        case "simulator":
+                                            ReadSimulatorInfo(reader, chip);
                                             break;
                                     }
                                 }

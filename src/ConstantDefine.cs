@@ -84,3 +84,75 @@ namespace BootISP
         public uint ReadRegisterValue;
     }   
 }
+
+namespace BootISP
+{
+    /// <summary>
+    /// 引导程序命令，每条命令的字节由Product.Commands给出
+    /// </summary>
+    public enum BootCommandDefine
+    {
+        Start,
+        ACK,
+        WriteMemory,
+        WriteDataFlash,
+        ReadMemory,
+        Go,
+        ExtendedErase,
+        EraseDataFlash,
+        GetCRC32,
+        CheckEmpty
+    }
+
+    /// <summary>
+    /// 应答状态
+    /// </summary>
+    public enum ACKStatusDefine
+    {
+        ACK,
+        NACK,
+        Timeout
+    }
+
+    /// <summary>
+    /// 擦除方式
+    /// </summary>
+    public enum EraseType
+    {
+        ErasePage,
+        EraseAll,
+        EraseBlock,
+        EraseUnProtected
+    }
+
+    /// <summary>
+    /// 校验方式
+    /// </summary>
+    public enum VerifyType
+    {
+        None,
+        VerifyPage,
+        VerifyAll
+    }
+
+    /// <summary>
+    /// 数据显示方式，数值为每组的字节数
+    /// </summary>
+    public enum DisplayMode
+    {
+        OneByte = 1,
+        TwoByte = 2,
+        FourByte = 4
+    }
+
+    /// <summary>
+    /// 页属性
+    /// </summary>
+    public enum PageAttribute
+    {
+        Flash,
+        Info,
+        RDP,
+        CPROP
+    }
+}

@@ -44,7 +44,6 @@ namespace BootISP
         public void SetBoot(Boot boot)
         {
             boot_object = boot;
-            address_tb.Text = Convert.ToString(boot.Target.StartPageAddress, 16);
         }
 
         public void SetHexFile()
@@ -125,6 +124,9 @@ namespace BootISP
             {
                 this.four_byte.Checked = true;
             }
+            // Set after PageData, since Mono's RichTextBox raises TextChanged at once and
+            // address_tb_TextChanged reads PageData.
+            address_tb.Text = Convert.ToString(boot_object.Target.StartPageAddress, 16);
         }
 
         void BindData(int index, bool hasfocus)

@@ -384,7 +384,7 @@ namespace BootISP
                     // sign-extended upper bits.
                     value = ~value;
                 }
-                value = (((value << (15 - srcBit)) & 0xffff) >> 16 - item.Length) << (srcBit + 1 - item.Length);
+                value = ((value << (15 - srcBit)) & 0xffff) >> 16 - item.Length;
                 value = value << (tarBit + 1 - item.Length);
                 // Covers target bits tarBit down to tarBit-Length+1. For tarBit=7 and Length=3:
                 // 255-31 = 0xE0.

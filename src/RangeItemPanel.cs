@@ -7,7 +7,7 @@ namespace BootISP
     /// <summary>
     /// Panel for picking start and end page numbers and a range item from OperationRange.
     /// </summary>
-    public class RangeItemPanel : Panel
+    public class RangeItemPanel : FlowLayoutPanel
     {
         /// <summary>
         /// 定义当翻页项值发生变化时的委托
@@ -76,6 +76,7 @@ namespace BootISP
             choose_item = new ComboBox();
             choose_item.Width = 125;
             choose_item.Margin = new Padding(30, 3, 10, 3);
+            choose_item.DisplayMember = "Text";
             foreach (PageOperationInfo.PageItem child in operation_info.OperationRange.Items)
             {
                 PageOperationInfo.ShowItem show = operation_info.GetShowItemByID(child.ID);
@@ -133,7 +134,7 @@ namespace BootISP
             PageOperationInfo.PageItem selected_item = operation_info.OperationRange.GetSelectedItem(str);
             if (selected_item != null)
             {
-                item_dict[selected_item].SelectedItem = true;
+                choose_item.SelectedItem = item_dict[selected_item];
             }
             if (choose_item != null)
             {
@@ -153,17 +154,20 @@ namespace BootISP
         {
             int start_value = (int)start_cb.SelectedItem;
             int end_value = (int)end_cb.SelectedItem;
+            this.Invoke(range_item_changed, (choose_item.SelectedItem as ComboBox)?.Tag, (uint)start_value, (uint)end_value);
         }
 
         private void EndComboBoxSelectChanged(object sender, EventArgs e)
         {
             int start_value = (int)start_cb.SelectedItem;
             int end_value = (int)end_cb.SelectedItem;
+            this.Invoke(range_item_changed, (choose_item.SelectedItem as ComboBox)?.Tag, (uint)start_value, (uint)end_value);
         }
 
         private void ComboBoxSelectChanged(object sender, EventArgs e)
         {
             PageOperationInfo.PageItem selected = (choose_item.SelectedItem as ComboBox).Tag as PageOperationInfo.PageItem;
+            this.Invoke(range_item_changed, selected, (uint)(int)start_cb.SelectedItem, (uint)(int)end_cb.SelectedItem);
         }
     }
 }
