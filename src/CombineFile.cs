@@ -200,7 +200,7 @@ namespace BootISP
                 hex_data = new byte[hex_length];
                 // Bytes that no data record covers keep this fill and take part in the search for
                 // validAddress below.
-                hex_data = InitByteArray(hex_length, 32);
+                hex_data = InitByteArray(hex_length, 16);
                 int statue = HexStringToByteArray(lines, ref hex_data);
                 if (statue != 0)
                 {

@@ -1,0 +1,136 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Ports;
+using System.Threading;
+using System.Windows.Forms;
+using IspDevice;
+using Xunit;
+
+namespace BootISP.Tests
+{
+    /// <summary>
+    /// One MainWindow on its own UI thread (Boot reports through MainWindow.Instance), and the
+    /// chip stand-in on the far end of a socat pty pair. The test command preloads stubs/ptyshim.so.
+    /// </summary>
+    public class WindowFixture : IDisposable
+    {
+        public const string HostPort = "/dev/ttyS_ISPTEST";
+        const string DevicePort = "/dev/isp_test_device";
+
+        public MainWindow Window;
+        public Boot Boot;
+        public Device Device;
+        public Product DeviceProduct;
+        private Process socat;
+
+        public WindowFixture()
+        {
+            Support.EnsureConfigure();
+            socat = Process.Start("socat", string.Format("pty,rawer,link={0} pty,rawer,link={1}", HostPort, DevicePort));
+            for (int i = 0; i < 100 && !File.Exists(DevicePort); i++)
+            {
+                Thread.Sleep(50);
+            }
+            DeviceProduct = Device.FindProduct("DEMO-32K");
+            Device = new Device(DeviceProduct);
+            Device.Open(DevicePort);
+            Thread serve = new Thread(Device.Serve);
+            serve.IsBackground = true;
+            serve.Start();
+
+            ManualResetEvent shown = new ManualResetEvent(false);
+            Thread ui = new Thread(() =>
+            {
+                Window = new MainWindow();
+                Window.Shown += delegate { shown.Set(); };
+                Application.Run(Window);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            Assert.True(shown.WaitOne(60000), "main window did not open");
+            Boot = Support.Get<Boot>(Window, "boot");
+        }
+
+        public T Ui<T>(Func<T> func)
+        {
+            return (T)Window.Invoke(func);
+        }
+
+        public void Ui(Action action)
+        {
+            Window.Invoke(action);
+        }
+
+        public Control Control(string name)
+        {
+            return Support.Get<Control>(Window, name);
+        }
+
+        public string Text(string name)
+        {
+            return Ui(() => Control(name).Text);
+        }
+
+        public string Status
+        {
+            get { return Text("status_lb"); }
+        }
+
+        /// <summary>
+        /// Starts a Boot action and waits until the worker is idle and the window shows it stopped.
+        /// </summary>
+        public void Run(Action start)
+        {
+            start();
+            Stopwatch watch = Stopwatch.StartNew();
+            while (Support.Get(Boot, "action").ToString() != "None" || Ui(() => Control("stop_btn").Enabled))
+            {
+                Assert.True(watch.Elapsed.TotalSeconds < 120, "action did not finish");
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// Port open, default options, the product as shipped and a blank chip.
+        /// </summary>
+        public void Reset()
+        {
+            if (!Boot.IsOpen())
+            {
+                Boot.SetPort(HostPort, 115200, Parity.None, StopBits.One);
+                Assert.True(Boot.Open());
+            }
+            Boot.Timeout = 1000;
+            Boot.EraseType = EraseType.ErasePage;
+            Boot.VerifyType = VerifyType.VerifyPage;
+            Boot.UpdateInformation = false;
+            Boot.GoAfterProgram = false;
+            foreach (BootCommandDefine command in DeviceProduct.Commands.Keys)
+            {
+                Boot.Target.Commands[command] = DeviceProduct.Commands[command];
+            }
+            foreach (Page page in DeviceProduct.Flashs)
+            {
+                Device.Erase(page.Address, page.Size);
+            }
+            foreach (Page page in DeviceProduct.Infos)
+            {
+                Device.Erase(page.Address, page.Size);
+            }
+            Device.Erase(0x20000000, 4);
+        }
+
+        public void Dispose()
+        {
+            Device.Close();
+            socat.Kill();
+        }
+    }
+
+    [CollectionDefinition("Window")]
+    public class WindowCollection : ICollectionFixture<WindowFixture>
+    {
+    }
+}
