@@ -1803,7 +1803,7 @@ namespace BootISP
 							MainWindow.Instance.SetActionLabel(string.Format("{0}读出校验失败，错误字节地址：0x{1}，芯片数据：0x{2}，软件数据：0x{3}", new object[]
 							{
 								page.Name, 
-								page.Address + i, 
+								Utils.ConvertToString((uint)(page.Address + i), 16, true), 
 								Utils.ConvertToString(array[i], 16, false), 
 								Utils.ConvertToString(page.Data[i], 16, false)
 							}));

@@ -107,6 +107,7 @@ namespace BootISP.Tests
             Boot.VerifyType = VerifyType.VerifyPage;
             Boot.UpdateInformation = false;
             Boot.GoAfterProgram = false;
+            Boot.Target.CheckType = DeviceProduct.CheckType;
             foreach (BootCommandDefine command in DeviceProduct.Commands.Keys)
             {
                 Boot.Target.Commands[command] = DeviceProduct.Commands[command];
