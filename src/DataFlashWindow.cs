@@ -125,7 +125,9 @@ namespace BootISP
                 this.four_byte.Checked = true;
             }
             // Set after PageData, since Mono's RichTextBox raises TextChanged at once and
-            // address_tb_TextChanged reads PageData.
+            // address_tb_TextChanged reads PageData; the page is bound again even when it is the
+            // one shown before, since its data may have been loaded anew.
+            preview_address = uint.MaxValue;
             address_tb.Text = Convert.ToString(boot_object.Target.StartPageAddress, 16);
         }
 

@@ -42,6 +42,9 @@ namespace BootISP.Tests
             ManualResetEvent shown = new ManualResetEvent(false);
             Thread ui = new Thread(() =>
             {
+                // Mono's RichTextBox can throw while painting after its text is replaced (Document.Draw,
+                // IndexOutOfRangeException); logged here so that it does not end the message loop.
+                Application.ThreadException += (s, e) => Console.WriteLine("UI exception: " + e.Exception);
                 Window = new MainWindow();
                 Window.Shown += delegate { shown.Set(); };
                 Application.Run(Window);

@@ -1,0 +1,166 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace BootISP.Tests
+{
+    /// <summary>
+    /// Job 15: the DataFlash window opened from the main window on a loaded image.
+    /// </summary>
+    [Collection("Window")]
+    public class DataFlashTests : IDisposable
+    {
+        const uint PageAddress = 0x08007C00;
+        readonly WindowFixture f;
+        readonly byte[] page = Support.Bytes(0x400, 31);
+        readonly DataFlashWindow w;
+
+        public DataFlashTests(WindowFixture fixture)
+        {
+            f = fixture;
+            f.Reset();
+            for (int i = 0; i < page.Length; i++)
+            {
+                page[i] = page[i] == 0xA5 ? (byte)0 : page[i];
+            }
+            page[0x10] = page[0x300] = 0xA5;
+            Assert.Equal(0, f.Boot.LoadHex(Support.MakeHex(Tuple.Create(PageAddress, page))));
+            f.Window.BeginInvoke((MethodInvoker)((Button)f.Control("dataflash_btn")).PerformClick);
+            for (int i = 0; i < 500 && (DataFlashWindow.dataflash == null || !Ui(() => DataFlashWindow.dataflash.Visible)); i++)
+            {
+                Thread.Sleep(20);
+            }
+            w = DataFlashWindow.dataflash;
+        }
+
+        public void Dispose()
+        {
+            Ui(() => { w.Close(); return 0; });
+        }
+
+        T Ui<T>(Func<T> func)
+        {
+            return f.Ui(func);
+        }
+
+        RichTextBox Hex
+        {
+            get { return Support.Get<RichTextBox>(w, "hex_tb"); }
+        }
+
+        HexData Data
+        {
+            get { return Support.Get<HexData>(w, "CurrentPageData"); }
+        }
+
+        /// <summary>
+        /// The two digits shown for the byte at that offset of the page, in whatever mode is shown.
+        /// </summary>
+        string Shown(int offset)
+        {
+            return Ui(() => Hex.Text.Substring((int)Support.Call(w, "GetStringIndex", (int)PageAddress + offset), 2));
+        }
+
+        /// <summary>
+        /// The byte address under the caret.
+        /// </summary>
+        int Caret()
+        {
+            return Ui(() => ((Tuple<int, int>)Support.Call(w, "GetHexByteIndex", Hex.SelectionStart)).Item1);
+        }
+
+        /// <summary>
+        /// Clicks a button of the window, then fills the dialog it opens and presses OK.
+        /// </summary>
+        void Dialog(string button, Action<Form> fill)
+        {
+            w.BeginInvoke((MethodInvoker)Support.Get<Button>(w, button).PerformClick);
+            Form dialog = null;
+            for (int i = 0; i < 500 && dialog == null; i++)
+            {
+                Thread.Sleep(20);
+                dialog = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Owner == w && form.Visible));
+            }
+            Ui(() => { fill(dialog); Support.Get<Button>(dialog, "ok_btn").PerformClick(); return 0; });
+            for (int i = 0; i < 500 && Ui(() => dialog.Visible); i++)
+            {
+                Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void OpensOnTheStartPageAndATypedDigitChangesTheByteAndItsAsciiCell()
+        {
+            Assert.Equal(PageAddress, w.preview_address);
+            string text = Ui(() => Hex.Text);
+            Assert.StartsWith("08007C00  ", text);
+            Assert.Equal(page[1].ToString("X2"), Shown(1));
+            Assert.Equal(page[0x3FF].ToString("X2"), Shown(0x3FF));
+            Assert.Equal("08007c00", Ui(() => Support.Get<RichTextBox>(w, "address_tb").Text));
+
+            byte old = page[5];
+            Ui(() => { w.GotoByteIndex((int)PageAddress + 5); Hex.SelectedText = "4"; return 0; });
+            byte typed = (byte)(0x40 | (old & 0x0F));
+            Assert.Equal(typed, Data.Hex[5]);
+            Assert.Equal(typed, f.Boot.Target.Flashs[31].Data[5]);
+            Assert.Equal(typed.ToString("X2"), Shown(5));
+            Assert.Equal(HexHelper.GetASCII(typed), Ui(() => Hex.Text[Data.LineLength - 17 + 5]));
+
+            Ui(() => { w.GotoByteIndex((int)PageAddress + 0x13); Support.Call(w, "two_byte_Click", w, EventArgs.Empty); return 0; });
+            Assert.Equal(DisplayMode.TwoByte, Data.EditorMode);
+            Assert.Equal((int)PageAddress + 0x13, Caret());
+        }
+
+        [Fact]
+        public void FindAndNextWrapRoundThePage()
+        {
+            Ui(() => { w.GotoByteIndex((int)PageAddress + 0x20); return 0; });
+            Dialog("find_btn", dialog => Support.Get<TextBox>(dialog, "value_tb").Text = "a5");
+            Assert.Equal((int)PageAddress + 0x300, Caret());
+            Ui(() => { Support.Call(w, "next_btn_Click", w, EventArgs.Empty); return 0; });
+            Assert.Equal((int)PageAddress + 0x10, Caret());
+            Ui(() => { Support.Call(w, "next_btn_Click", w, EventArgs.Empty); return 0; });
+            Assert.Equal((int)PageAddress + 0x300, Caret());
+        }
+
+        [Fact]
+        public void FillAndGoToApplyTheirDialogs()
+        {
+            Dialog("fill_btn", dialog =>
+            {
+                Support.Get<TextBox>(dialog, "start_tb").Text = "08007C40";
+                Support.Get<TextBox>(dialog, "end_tb").Text = "08007C4F";
+                Support.Get<TextBox>(dialog, "value_tb").Text = "5A";
+            });
+            Assert.True(Data.Hex.Skip(0x40).Take(16).All(b => b == 0x5A));
+            Assert.Equal(page[0x3F], Data.Hex[0x3F]);
+            Assert.Equal(page[0x50], Data.Hex[0x50]);
+            Assert.Equal("5A", Shown(0x4F));
+
+            Ui(() => { Support.Call(w, "two_byte_Click", w, EventArgs.Empty); return 0; });
+            Dialog("local_btn", dialog => Support.Get<TextBox>(dialog, "address_tb").Text = "08007C06");
+            Assert.Equal((int)PageAddress + 7, Caret());
+        }
+
+        [Fact]
+        public void EraseWriteAndReadThePageOnTheChip()
+        {
+            byte[] chip = Support.Bytes(0x400, 32);
+            f.Device.Write(PageAddress, chip);
+            f.Run(() => Ui(() => { Support.Get<Button>(w, "read_btn").PerformClick(); return 0; }));
+            Thread.Sleep(100);
+            Assert.Equal(chip, Data.Hex);
+            Assert.Equal(chip[0x123].ToString("X2"), Shown(0x123));
+
+            f.Run(() => Ui(() => { Support.Get<Button>(w, "erase_btn").PerformClick(); return 0; }));
+            Assert.Equal("擦除成功", f.Status);
+            Assert.True(Utils.IsEmpty(f.Device.Read(PageAddress, 0x400)));
+
+            f.Run(() => Ui(() => { Support.Get<Button>(w, "write_btn").PerformClick(); return 0; }));
+            Assert.Equal("写入成功", f.Status);
+            Assert.Equal(chip, f.Device.Read(PageAddress, 0x400));
+        }
+    }
+}
