@@ -52,8 +52,8 @@ namespace BootISP.Tests
             Assert.Equal("关闭串口", f.Text("open_btn"));
             f.Ui(() => ((Button)f.Control("open_btn")).PerformClick());
             Assert.False(f.Boot.IsOpen());
-            Assert.Equal("串口未打开", Support.WithMessageBox(() => f.Boot.StartAction()));
-            Assert.Equal("串口未打开", Support.WithMessageBox(() => f.Boot.ProgramAction()));
+            Assert.Equal("串口未打开", Support.WithMessageBox(() => f.Ui(f.Boot.StartAction)));
+            Assert.Equal("串口未打开", Support.WithMessageBox(() => f.Ui(f.Boot.ProgramAction)));
         }
 
         [Fact]

@@ -9,15 +9,24 @@ namespace BootISP.Tests
     /// <summary>
     /// Job 16: file combine, through the methods behind its open and save dialogs.
     /// </summary>
+    [Collection("Window")]
     public class CombineFileTests
     {
         readonly byte[] data = Support.Bytes(0x110, 41);
-        readonly Boot boot = new Boot();
+        readonly WindowFixture f;
 
+        public CombineFileTests(WindowFixture fixture)
+        {
+            f = fixture;
+        }
+
+        /// <summary>
+        /// The form is made on the window's thread, as the main window makes it.
+        /// </summary>
         CombineFile Open(string file)
         {
-            CombineFile combine = new CombineFile(boot);
-            Assert.True((bool)Support.Call(combine, "OpenHex", file));
+            CombineFile combine = f.Ui(() => new CombineFile(f.Boot));
+            Assert.True(f.Ui(() => (bool)Support.Call(combine, "OpenHex", file)));
             return combine;
         }
 
@@ -30,9 +39,9 @@ namespace BootISP.Tests
             CombineFile combine = Open(Support.MakeHex(Tuple.Create(0x10u, data)));
             Assert.Equal(0x10, combine.validAddress);
             Assert.Equal(Enumerable.Repeat((byte)0xFF, 0x10).Concat(data), combine.hex_data);
-            Assert.Equal("当前文件空间范围：0x00000010 ~ 0x0000011F", Support.Get<Label>(combine, "FileRange").Text);
+            Assert.Equal("当前文件空间范围：0x00000010 ~ 0x0000011F", f.Ui(() => Support.Get<Label>(combine, "FileRange").Text));
 
-            Support.Get<RadioButton>(combine, crc ? "crc_rb" : "checksum_rb").Checked = true;
+            f.Ui(() => Support.Get<RadioButton>(combine, crc ? "crc_rb" : "checksum_rb").Checked = true);
             Assert.Equal(0, combine.CreatNewHex(0x200, 0x110));
             uint value = crc ? ChecksumHelper.GetCRC32(data) : ChecksumHelper.GetChecksum32(data);
             Assert.Equal(0x208, combine.new_data.Length);
@@ -60,8 +69,8 @@ namespace BootISP.Tests
 
             string bin = Path.GetTempFileName();
             File.WriteAllBytes(bin, data);
-            CombineFile from_bin = new CombineFile(boot);
-            Support.Call(from_bin, "OpenBin", bin);
+            CombineFile from_bin = f.Ui(() => new CombineFile(f.Boot));
+            f.Ui(() => Support.Call(from_bin, "OpenBin", bin));
             Assert.Equal(data, from_bin.hex_data);
             Assert.Equal(0, from_bin.CreatNewHex(0x120, 0x20));
             Assert.Equal(ChecksumHelper.GetCRC32(data.Take(0x20).ToArray()), BitConverter.ToUInt32(from_bin.new_data, 0x120));

@@ -94,12 +94,12 @@ namespace BootISP.Tests
             int at = text.IndexOf("\r\n:10") + 2;
             File.WriteAllText(bad, text.Substring(0, at + 41) + (text[at + 41] == '0' ? '1' : '0') + text.Substring(at + 42));
             int result = 0;
-            Assert.Equal("第2行格式不正确", Support.WithMessageBox(() => result = f.Boot.LoadHex(bad)));
+            Assert.Equal("第2行格式不正确", Support.WithMessageBox(() => result = f.Ui(() => f.Boot.LoadHex(bad))));
             Assert.Equal(-1, result);
             Assert.Equal("Hex数据未载入", f.Status);
 
             string outside = Support.MakeHex(Tuple.Create(0x08010000u, Support.Bytes(16, 4)));
-            string message = Support.WithMessageBox(() => result = f.Boot.LoadHex(outside));
+            string message = Support.WithMessageBox(() => result = f.Ui(() => f.Boot.LoadHex(outside)));
             Assert.StartsWith("当前芯片型号设定App的HEX空间范围是：0x8000000~0x8008000", message);
             Assert.Equal(-1, result);
         }

@@ -6,6 +6,9 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
+// Mono's drawing libraries are not safe to use from several threads at once: no test runs beside another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BootISP.Tests
 {
     /// <summary>
@@ -56,7 +59,8 @@ namespace BootISP.Tests
         }
 
         /// <summary>
-        /// Runs act, closing the first MessageBox that opens; returns its text, or null if none opened.
+        /// Runs act (which shows the box on the window's thread), closing the first MessageBox that
+        /// opens; returns its text, or null if none opened.
         /// </summary>
         public static string WithMessageBox(Action act)
         {

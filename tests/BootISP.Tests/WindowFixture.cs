@@ -15,8 +15,9 @@ namespace BootISP.Tests
     /// </summary>
     public class WindowFixture : IDisposable
     {
-        public const string HostPort = "/dev/ttyS_ISPTEST";
-        const string DevicePort = "/dev/isp_test_device";
+        // Mono lists /dev/ttyS* in the port box; the names are this test run's own.
+        public static readonly string HostPort = "/dev/ttyS_ISPTEST" + Process.GetCurrentProcess().Id;
+        static readonly string DevicePort = "/dev/isp_test_device" + Process.GetCurrentProcess().Id;
 
         public MainWindow Window;
         public Boot Boot;
@@ -130,6 +131,9 @@ namespace BootISP.Tests
         {
             Device.Close();
             socat.Kill();
+            socat.WaitForExit();
+            File.Delete(HostPort);
+            File.Delete(DevicePort);
         }
     }
 
