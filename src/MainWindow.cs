@@ -71,14 +71,23 @@ namespace BootISP
 
         public void SetRunningState(bool running)
         {
-            this.BeginInvoke((MethodInvoker)delegate
+            MethodInvoker apply = delegate
             {
                 foreach (Button button in action_buttons)
                 {
                     button.Enabled = !running;
                 }
                 stop_btn.Enabled = running;
-            });
+            };
+            // 按钮在界面线程上启动操作时立即生效，否则很快完成的操作的结束通知可能排在它前面
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(apply);
+            }
+            else
+            {
+                apply();
+            }
         }
 
         public void SetDataText(uint data)

@@ -205,7 +205,7 @@ namespace BootISP.Tests
             Assert.Equal(second, f.Device.Read(0x08004400, second.Length));
             Assert.False(Erased(f.DeviceProduct.Flashs[1]));
 
-            f.Boot.ContinualRunAction();
+            f.Ui(f.Boot.ContinualRunAction);
             while (int.Parse(f.Text("continual_count_lb")) < 2)
             {
                 System.Threading.Thread.Sleep(20);

@@ -149,16 +149,16 @@ namespace BootISP.Tests
         {
             byte[] chip = Support.Bytes(0x400, 32);
             f.Device.Write(PageAddress, chip);
-            f.Run(() => Ui(() => { Support.Get<Button>(w, "read_btn").PerformClick(); return 0; }));
+            f.Run(Support.Get<Button>(w, "read_btn").PerformClick);
             Thread.Sleep(100);
             Assert.Equal(chip, Data.Hex);
             Assert.Equal(chip[0x123].ToString("X2"), Shown(0x123));
 
-            f.Run(() => Ui(() => { Support.Get<Button>(w, "erase_btn").PerformClick(); return 0; }));
+            f.Run(Support.Get<Button>(w, "erase_btn").PerformClick);
             Assert.Equal("擦除成功", f.Status);
             Assert.True(Utils.IsEmpty(f.Device.Read(PageAddress, 0x400)));
 
-            f.Run(() => Ui(() => { Support.Get<Button>(w, "write_btn").PerformClick(); return 0; }));
+            f.Run(Support.Get<Button>(w, "write_btn").PerformClick);
             Assert.Equal("写入成功", f.Status);
             Assert.Equal(chip, f.Device.Read(PageAddress, 0x400));
         }

@@ -41,19 +41,29 @@ namespace BootISP.Tests
             serve.Start();
 
             ManualResetEvent shown = new ManualResetEvent(false);
+            Exception failure = null;
             Thread ui = new Thread(() =>
             {
                 // Mono's RichTextBox can throw while painting after its text is replaced (Document.Draw,
                 // IndexOutOfRangeException); logged here so that it does not end the message loop.
                 Application.ThreadException += (s, e) => Console.WriteLine("UI exception: " + e.Exception);
-                Window = new MainWindow();
-                Window.Shown += delegate { shown.Set(); };
-                Application.Run(Window);
+                try
+                {
+                    Window = new MainWindow();
+                    Window.Shown += delegate { shown.Set(); };
+                    Application.Run(Window);
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                    shown.Set();
+                }
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
             ui.Start();
-            Assert.True(shown.WaitOne(60000), "main window did not open");
+            Assert.True(shown.WaitOne(60000), "main window did not open on DISPLAY " + Environment.GetEnvironmentVariable("DISPLAY"));
+            Assert.Null(failure);
             Boot = Support.Get<Boot>(Window, "boot");
         }
 
@@ -83,11 +93,12 @@ namespace BootISP.Tests
         }
 
         /// <summary>
-        /// Starts a Boot action and waits until the worker is idle and the window shows it stopped.
+        /// Starts a Boot action on the window's thread, as its buttons do, and waits until the worker
+        /// is idle and the window shows it stopped.
         /// </summary>
         public void Run(Action start)
         {
-            start();
+            Ui(start);
             Stopwatch watch = Stopwatch.StartNew();
             while (Support.Get(Boot, "action").ToString() != "None" || Ui(() => Control("stop_btn").Enabled))
             {
