@@ -19,7 +19,7 @@ device_pid=$!
 
 run=(env MONO_IOMAP=all LD_PRELOAD="$root/stubs/ptyshim.so" mono "$exe")
 if [ -z "${DISPLAY:-}" ]; then
-    xvfb-run -a "${run[@]}"
+    xvfb-run -a -s "-screen 0 1280x1024x24 -noreset" "${run[@]}"
 else
     "${run[@]}"
 fi

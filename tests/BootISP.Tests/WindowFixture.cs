@@ -62,7 +62,13 @@ namespace BootISP.Tests
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
             ui.Start();
-            Assert.True(shown.WaitOne(60000), "main window did not open on DISPLAY " + Environment.GetEnvironmentVariable("DISPLAY"));
+            bool opened = shown.WaitOne(60000);
+            if (!opened || failure != null)
+            {
+                // xunit does not dispose a fixture whose constructor fails: end socat here.
+                Dispose();
+            }
+            Assert.True(opened, "main window did not open on DISPLAY " + Environment.GetEnvironmentVariable("DISPLAY"));
             Assert.Null(failure);
             Boot = Support.Get<Boot>(Window, "boot");
         }
