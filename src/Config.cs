@@ -45,16 +45,21 @@ namespace BootISP
             word = word.Remove(index * 4, 4).Insert(index * 4, Convert.ToString(data, 16).PadLeft(4, '0').ToUpper());
         }
 
+        public byte[] GetWholeWordBytes()
+        {
+            return GetWholeWordBytes(CurrentConfigWord);
+        }
+
         /// <summary>
         /// 每个字低字节在前
         /// </summary>
-        public byte[] GetWholeWordBytes()
+        public static byte[] GetWholeWordBytes(string word)
         {
-            byte[] bytes = new byte[CurrentConfigWord.Length / 2];
+            byte[] bytes = new byte[word.Length / 2];
             for (int i = 0; i < bytes.Length; i += 2)
             {
-                bytes[i + 1] = Convert.ToByte(CurrentConfigWord.Substring(i * 2, 2), 16);
-                bytes[i] = Convert.ToByte(CurrentConfigWord.Substring((i + 1) * 2, 2), 16);
+                bytes[i + 1] = Convert.ToByte(word.Substring(i * 2, 2), 16);
+                bytes[i] = Convert.ToByte(word.Substring((i + 1) * 2, 2), 16);
             }
             return bytes;
         }

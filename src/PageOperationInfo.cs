@@ -334,13 +334,7 @@ namespace BootISP
         /// </summary>
         public byte[] GetWholeWordBytes()
         {
-            byte[] bytes = new byte[CurrentString.Length / 2];
-            for (int i = 0; i < bytes.Length; i+=2)
-            {
-                bytes[i + 1] = Convert.ToByte(CurrentString.Substring((i) * 2, 2), 16);
-                bytes[i] = Convert.ToByte(CurrentString.Substring((i + 1) * 2, 2), 16);
-            }
-            return bytes;
+            return Config.GetWholeWordBytes(CurrentString);
         }
 
 
