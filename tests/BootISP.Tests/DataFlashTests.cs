@@ -28,7 +28,7 @@ namespace BootISP.Tests
             page[0x10] = page[0x300] = 0xA5;
             Assert.Equal(0, f.Boot.LoadHex(Support.MakeHex(Tuple.Create(PageAddress, page))));
             f.Window.BeginInvoke((MethodInvoker)((Button)f.Control("dataflash_btn")).PerformClick);
-            for (int i = 0; i < 500 && (DataFlashWindow.dataflash == null || !Ui(() => DataFlashWindow.dataflash.Visible)); i++)
+            for (int i = 0; i < 500 && (DataFlashWindow.dataflash == null || !f.Ui(() => DataFlashWindow.dataflash.Visible)); i++)
             {
                 Thread.Sleep(20);
             }
@@ -37,12 +37,7 @@ namespace BootISP.Tests
 
         public void Dispose()
         {
-            Ui(() => { w.Close(); return 0; });
-        }
-
-        T Ui<T>(Func<T> func)
-        {
-            return f.Ui(func);
+            f.Ui(w.Close);
         }
 
         RichTextBox Hex
@@ -60,7 +55,7 @@ namespace BootISP.Tests
         /// </summary>
         string Shown(int offset)
         {
-            return Ui(() => Hex.Text.Substring((int)Support.Call(w, "GetStringIndex", (int)PageAddress + offset), 2));
+            return f.Ui(() => Hex.Text.Substring((int)Support.Call(w, "GetStringIndex", (int)PageAddress + offset), 2));
         }
 
         /// <summary>
@@ -68,7 +63,7 @@ namespace BootISP.Tests
         /// </summary>
         int Caret()
         {
-            return Ui(() => ((Tuple<int, int>)Support.Call(w, "GetHexByteIndex", Hex.SelectionStart)).Item1);
+            return f.Ui(() => ((Tuple<int, int>)Support.Call(w, "GetHexByteIndex", Hex.SelectionStart)).Item1);
         }
 
         /// <summary>
@@ -81,10 +76,10 @@ namespace BootISP.Tests
             for (int i = 0; i < 500 && dialog == null; i++)
             {
                 Thread.Sleep(20);
-                dialog = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Owner == w && form.Visible));
+                dialog = f.Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Owner == w && form.Visible));
             }
-            Ui(() => { fill(dialog); Support.Get<Button>(dialog, "ok_btn").PerformClick(); return 0; });
-            for (int i = 0; i < 500 && Ui(() => dialog.Visible); i++)
+            f.Ui(() => { fill(dialog); Support.Get<Button>(dialog, "ok_btn").PerformClick(); });
+            for (int i = 0; i < 500 && f.Ui(() => dialog.Visible); i++)
             {
                 Thread.Sleep(20);
             }
@@ -94,21 +89,21 @@ namespace BootISP.Tests
         public void OpensOnTheStartPageAndATypedDigitChangesTheByteAndItsAsciiCell()
         {
             Assert.Equal(PageAddress, w.preview_address);
-            string text = Ui(() => Hex.Text);
+            string text = f.Ui(() => Hex.Text);
             Assert.StartsWith("08007C00  ", text);
             Assert.Equal(page[1].ToString("X2"), Shown(1));
             Assert.Equal(page[0x3FF].ToString("X2"), Shown(0x3FF));
-            Assert.Equal("08007c00", Ui(() => Support.Get<RichTextBox>(w, "address_tb").Text));
+            Assert.Equal("08007c00", f.Ui(() => Support.Get<RichTextBox>(w, "address_tb").Text));
 
             byte old = page[5];
-            Ui(() => { w.GotoByteIndex((int)PageAddress + 5); Hex.SelectedText = "4"; return 0; });
+            f.Ui(() => { w.GotoByteIndex((int)PageAddress + 5); Hex.SelectedText = "4"; });
             byte typed = (byte)(0x40 | (old & 0x0F));
             Assert.Equal(typed, Data.Hex[5]);
             Assert.Equal(typed, f.Boot.Target.Flashs[31].Data[5]);
             Assert.Equal(typed.ToString("X2"), Shown(5));
-            Assert.Equal(HexHelper.GetASCII(typed), Ui(() => Hex.Text[Data.LineLength - 17 + 5]));
+            Assert.Equal(HexHelper.GetASCII(typed), f.Ui(() => Hex.Text[Data.LineLength - 17 + 5]));
 
-            Ui(() => { w.GotoByteIndex((int)PageAddress + 0x13); Support.Call(w, "two_byte_Click", w, EventArgs.Empty); return 0; });
+            f.Ui(() => { w.GotoByteIndex((int)PageAddress + 0x13); Support.Call(w, "two_byte_Click", w, EventArgs.Empty); });
             Assert.Equal(DisplayMode.TwoByte, Data.EditorMode);
             Assert.Equal((int)PageAddress + 0x13, Caret());
         }
@@ -116,12 +111,12 @@ namespace BootISP.Tests
         [Fact]
         public void FindAndNextWrapRoundThePage()
         {
-            Ui(() => { w.GotoByteIndex((int)PageAddress + 0x20); return 0; });
+            f.Ui(() => w.GotoByteIndex((int)PageAddress + 0x20));
             Dialog("find_btn", dialog => Support.Get<TextBox>(dialog, "value_tb").Text = "a5");
             Assert.Equal((int)PageAddress + 0x300, Caret());
-            Ui(() => { Support.Call(w, "next_btn_Click", w, EventArgs.Empty); return 0; });
+            f.Ui(() => { Support.Call(w, "next_btn_Click", w, EventArgs.Empty); });
             Assert.Equal((int)PageAddress + 0x10, Caret());
-            Ui(() => { Support.Call(w, "next_btn_Click", w, EventArgs.Empty); return 0; });
+            f.Ui(() => { Support.Call(w, "next_btn_Click", w, EventArgs.Empty); });
             Assert.Equal((int)PageAddress + 0x300, Caret());
         }
 
@@ -139,7 +134,7 @@ namespace BootISP.Tests
             Assert.Equal(page[0x50], Data.Hex[0x50]);
             Assert.Equal("5A", Shown(0x4F));
 
-            Ui(() => { Support.Call(w, "two_byte_Click", w, EventArgs.Empty); return 0; });
+            f.Ui(() => { Support.Call(w, "two_byte_Click", w, EventArgs.Empty); });
             Dialog("local_btn", dialog => Support.Get<TextBox>(dialog, "address_tb").Text = "08007C06");
             Assert.Equal((int)PageAddress + 7, Caret());
         }
