@@ -235,9 +235,10 @@ namespace BootISP
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.Title = "载入Bin文件";
             ofd.Filter = "Bin Files|*.bin|All Files|*.*";
-            if (ofd.ShowDialog(this) == DialogResult.OK)
+            uint address;
+            if (ofd.ShowDialog(this) == DialogResult.OK && ReadHexBox(bin_address_tb, "Bin地址", out address))
             {
-                boot.LoadBin(ofd.FileName, Convert.ToUInt32(bin_address_tb.Text, 16));
+                boot.LoadBin(ofd.FileName, address);
             }
         }
 
@@ -268,12 +269,20 @@ namespace BootISP
 
         private void go_btn_Click(object sender, EventArgs e)
         {
-            boot.GoAction(Convert.ToUInt32(go_address_tb.Text, 16));
+            uint address;
+            if (ReadHexBox(go_address_tb, "烧录后运行地址", out address))
+            {
+                boot.GoAction(address);
+            }
         }
 
         private void simple_go_btn_Click(object sender, EventArgs e)
         {
-            boot.SimpleGoAction(Convert.ToUInt32(go_address_tb.Text, 16));
+            uint address;
+            if (ReadHexBox(go_address_tb, "烧录后运行地址", out address))
+            {
+                boot.SimpleGoAction(address);
+            }
         }
 
         private void read_chip_btn_Click(object sender, EventArgs e)
@@ -290,12 +299,33 @@ namespace BootISP
 
         private void read_mem_btn_Click(object sender, EventArgs e)
         {
-            boot.ReadMemoryByAddressAction(Convert.ToUInt32(mem_address_tb.Text, 16));
+            uint address;
+            if (ReadHexBox(mem_address_tb, "地址", out address))
+            {
+                boot.ReadMemoryByAddressAction(address);
+            }
         }
 
         private void write_mem_btn_Click(object sender, EventArgs e)
         {
-            boot.WriteMemoryByAddressAction(Convert.ToUInt32(mem_address_tb.Text, 16), Convert.ToUInt32(mem_data_tb.Text, 16));
+            uint address, data;
+            if (ReadHexBox(mem_address_tb, "地址", out address) && ReadHexBox(mem_data_tb, "数据", out data))
+            {
+                boot.WriteMemoryByAddressAction(address, data);
+            }
+        }
+
+        /// <summary>
+        /// 读取十六进制的地址或数据框，为空或不是十六进制数时提示并返回false
+        /// </summary>
+        private bool ReadHexBox(TextBox box, string name, out uint value)
+        {
+            if (uint.TryParse(box.Text, NumberStyles.HexNumber, null, out value))
+            {
+                return true;
+            }
+            MessageBox.Show(this, name + "为空或不是十六进制数");
+            return false;
         }
 
         private void read_checksum_btn_Click(object sender, EventArgs e)

@@ -187,6 +187,22 @@ namespace BootISP.Tests
         }
 
         [Fact]
+        public void ReadWithAnEmptyAddressBoxSaysSoAndStartsNothing()
+        {
+            Button read = (Button)f.Control("read_mem_btn");
+            string status = f.Status;
+            f.Ui(() => f.Control("mem_address_tb").Text = "");
+            Assert.Equal("地址为空或不是十六进制数", Support.WithMessageBox(() => f.Ui(read.PerformClick)));
+            Assert.Equal("None", Support.Get(f.Boot, "action").ToString());
+            Assert.Equal(status, f.Status);
+
+            f.Device.Write(0x20000000, new byte[] { 0x01, 0x02, 0x03, 0x04 });
+            f.Ui(() => f.Control("mem_address_tb").Text = "20000000");
+            f.Run(read.PerformClick);
+            Assert.Equal("04030201", f.Text("mem_data_tb"));
+        }
+
+        [Fact]
         public void ChecksumIsTheChipsValueOverTheLastBankLessItsLastPage()
         {
             f.Device.Write(0x08004000, Support.Bytes(0x4000, 15));
