@@ -136,6 +136,7 @@ namespace BootISP
                 panel.SetConfigChangedDelegate(delegate (Config.ConfigItem config_item, string value)
                 {
                     config_item.SetValueToWord(ref chip.ConfigInfo.CurrentConfigWord, value);
+                    PageOperationInfo.ApplyConverts(chip.ConfigInfo.ConvertRules, ref chip.ConfigInfo.CurrentConfigWord);
                 });
                 config_panel.Controls.Add(panel);
                 panel.InitValue(chip.ConfigInfo.CurrentConfigWord);
@@ -151,6 +152,7 @@ namespace BootISP
                 panel.SetPageItemChangedDelegate(delegate (PageOperationInfo.PageItem selected)
                 {
                     selected.SetStringBySelected(ref info.CurrentString);
+                    info.ApplyConverts(ref info.CurrentString);
                 });
                 config_panel.Controls.Add(panel);
                 panel.Select(info.CurrentString);
@@ -166,6 +168,7 @@ namespace BootISP
                     }
                     info.OperationRange.SetStringByStart(start, ref info.CurrentString);
                     info.OperationRange.SetStringByEnd(end, ref info.CurrentString);
+                    info.ApplyConverts(ref info.CurrentString);
                 });
                 config_panel.Controls.Add(panel);
                 panel.Select(info.CurrentString);

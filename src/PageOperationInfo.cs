@@ -356,14 +356,19 @@ namespace BootISP
             return -1;
         }
 
+        public void ApplyConverts(ref string word)
+        {
+            ApplyConverts(ConvertRules, ref word);
+        }
+
         /// <summary>
         /// Rules run in list order, so a later rule reads bits an earlier one already changed.
         /// Source and Target are "hexWord;decimalBit". The bit is the top of a field of Length
         /// bits.
         /// </summary>
-        public void ApplyConverts(ref string word)
+        public static void ApplyConverts(List<ConvertRule> rules, ref string word)
         {
-            foreach (ConvertRule item in ConvertRules)
+            foreach (ConvertRule item in rules)
             {
                 string[] source = item.Source.Split(';');
                 int srcWord = Convert.ToInt32(source[0], 16);

@@ -128,17 +128,20 @@ namespace BootISP.Tests
                 Control.ControlCollection panels = f.Control("config_panel").Controls;
                 ComboBox wdt = Support.Get<ComboBox>(panels.OfType<ConfigItemPanel>().First(), "choose_item");
                 Assert.Equal("硬件启动", wdt.SelectedItem);
-                wdt.SelectedItem = "软件启动";
+                wdt.SelectedItem = "关闭";
                 RangeItemPanel range = panels.OfType<RangeItemPanel>().Single();
                 Assert.Equal("指定页", Support.Get<ComboBox>(range, "choose_item").Text);
-                Support.Get<ComboBox>(range, "start_cb").SelectedItem = 5;
+                Support.Get<ComboBox>(range, "start_cb").SelectedItem = 2;
+                Support.Get<ComboBox>(range, "end_cb").SelectedItem = 5;
             });
-            Assert.Equal("A55AFFFDFFFFFFFF", chip.ConfigInfo.CurrentConfigWord);
-            Assert.Equal("FFFF8FFD", chip.PageInfo.CurrentString);
+            // The chip file's convert steps: word 1 bits 1..0 copied to word 3 bits 1..0, and the
+            // negated end page (bits 6..4) into bits 14..12.
+            Assert.Equal("A55AFFFCFFFFFFFC", chip.ConfigInfo.CurrentConfigWord);
+            Assert.Equal("FFFFAFDA", chip.PageInfo.CurrentString);
 
             Assert.Equal(0, f.Boot.LoadHex(Support.MakeHex(Tuple.Create(0x08000000u, Support.Bytes(16, 6)))));
-            Assert.Equal(new byte[] { 0x5A, 0xA5, 0xFD, 0xFF, 0xFF, 0xFF, 0xFF }, f.Boot.Target.Infos[0].Data.Take(7));
-            Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFD, 0x8F, 0xFF }, f.Boot.Target.Infos[1].Data.Skip(0x10).Take(7));
+            Assert.Equal(new byte[] { 0x5A, 0xA5, 0xFC, 0xFF, 0xFF, 0xFF, 0xFF }, f.Boot.Target.Infos[0].Data.Take(7));
+            Assert.Equal(new byte[] { 0xFC, 0xFF, 0xFF, 0xFF, 0xDA, 0xAF, 0xFF }, f.Boot.Target.Infos[1].Data.Skip(0x10).Take(7));
             Assert.True(f.Boot.Target.Infos[1].Data.Take(0x10).All(b => b == 0xFF));
             chip.PageInfo.CurrentString = page_string;
             f.Boot.CurrentChip = chip;
