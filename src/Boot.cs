@@ -973,7 +973,8 @@ namespace BootISP
 				case EraseType.EraseAll:
 					MainWindow.Instance.SetActionLabel("全擦除...");
 					num = this.EraseBank(-1);
-					if (this.UpdateInformation)
+					// A failed bank erase ends here and is reported below.
+					if (num == 0 && this.UpdateInformation)
 					{
 						list = new List<int>();
 						list.Add(0);
@@ -1049,7 +1050,7 @@ namespace BootISP
 							if (timeSpan.TotalMilliseconds > this.Timeout)
 							{
 								MainWindow.Instance.SetActionLabel(string.Format("同步超时", new object[0]));
-								int result = num;
+								int result = -1;
 								return result;
 							}
 						}
@@ -1082,6 +1083,11 @@ namespace BootISP
 					if (this.Target.ERASE_SECOND)
 					{
 						num = this.EraseBank(0);
+						// A failed bank erase ends here and is reported below.
+						if (num != 0)
+						{
+							break;
+						}
 						list = new List<int>();
 						list.Add(0);
 						list2 = new List<Page>();
@@ -1139,7 +1145,7 @@ namespace BootISP
 						if (timeSpan2.TotalMilliseconds > this.Timeout)
 						{
 							MainWindow.Instance.SetActionLabel(string.Format("同步超时", new object[0]));
-							int result = num;
+							int result = -1;
 							return result;
 						}
 					}
@@ -1493,10 +1499,9 @@ namespace BootISP
 			if (UpdateInformation)
 			{
 				byte[] arr = CurrentChip.ConfigInfo.GetWholeWordBytes();
-				// The first two bytes of the config word, read little-endian as a signed 16-bit
-				// value, become the BP value. ToInt16 sign-extends, so bytes 00 82 give
-				// 0xFFFF8200.
-				UInt32 value = (UInt32)System.BitConverter.ToInt16(arr, 0);
+				// The first two bytes of the config word, read little-endian as an unsigned
+				// 16-bit value, become the BP value, so bytes 00 82 give 0x00008200.
+				UInt32 value = System.BitConverter.ToUInt16(arr, 0);
 				if (Target.ExternalFlash == 1)
 				{
 					num = SetBPProtectionProcess(value);
@@ -1862,10 +1867,16 @@ namespace BootISP
 				int result = num;
 				return result;
 			}
-			// Blocks, polling every 10 ms, until the background calculation marks this bank valid.
-			// The chip is queried first, so both run at the same time.
+			// Blocks, polling every 10 ms, until the background calculation marks this bank valid
+			// or Stop is pressed. The chip is queried first, so both run at the same time.
 			while (!bank.VaildCRC)
 			{
+				if (this.action == ActionType.None)
+				{
+					MainWindow.Instance.SetActionLabel("停止");
+					int result = 1;
+					return result;
+				}
 				Thread.Sleep(10);
 			}
 			if (bank.CRC != crc)
@@ -2875,9 +2886,17 @@ namespace BootISP
 				return num;
 			}
 			byte[] array;
-			this.CheckStatueRegister(92274688u, out array);
+			num = this.CheckStatueRegister(92274688u, out array);
+			if (num != 0)
+			{
+				return num;
+			}
 			byte[] array2;
-			this.CheckStatueRegister(897581056u, out array2);
+			num = this.CheckStatueRegister(897581056u, out array2);
+			if (num != 0)
+			{
+				return num;
+			}
 			// Example: 512 becomes "0200", giving high byte 0x02 and low byte 0x00. Values above
 			// 0xFFFF yield more digits, and only the first four are used.
 			string text = Convert.ToString((long)((ulong)status_register), 16).PadLeft(4, '0');
@@ -2892,7 +2911,11 @@ namespace BootISP
 				return -1;
 			}
 			byte[] array3;
-			this.CheckStatueRegister(360710144u, out array3);
+			num = this.CheckStatueRegister(360710144u, out array3);
+			if (num != 0)
+			{
+				return num;
+			}
 			if (array3[0] != 0)
 			{
 				return -1;
@@ -3000,8 +3023,8 @@ namespace BootISP
 		}
 		/// <summary>
 		/// Returns 0 when the status read shows bit 1 set, 1 when it is clear, or the failure code
-		/// of a write. A failed status read returns 0 for the first target but -1 for the second,
-		/// and any other target name returns 0 without sending anything.
+		/// of a write. A failed status read returns -1, and any other target name returns 0
+		/// without sending anything.
 		/// </summary>
 		private int SendWriteEnable()
 		{
@@ -3050,6 +3073,11 @@ namespace BootISP
 						int result = 1;
 						return result;
 					}
+				}
+				else
+				{
+					int result = -1;
+					return result;
 				}
 			}
 			else
@@ -3151,8 +3179,8 @@ namespace BootISP
 			return 0;
 		}
 		/// <summary>
-		/// Writes checkdata, then checkdata + 1, to the same register, then reads four bytes. The
-		/// return value reflects only the two writes; a failed read leaves result empty.
+		/// Writes checkdata, then checkdata + 1, to the same register, then reads four bytes. A
+		/// failed write or read returns non-zero; a failed read leaves result empty.
 		/// </summary>
 		private int CheckStatueRegister(uint checkdata, out byte[] result)
 		{
@@ -3174,6 +3202,10 @@ namespace BootISP
 			{
 				uint value = BitConverter.ToUInt32(array, 0);
 				result = array;
+			}
+			else
+			{
+				return -1;
 			}
 			return 0;
 		}
@@ -3197,19 +3229,19 @@ namespace BootISP
 			return result;
 		}
 		/// <summary>
-		/// Only the first status read decides success.
+		/// Any failed status read gives null.
 		/// </summary>
 		private byte[] P133ReadBPValue()
 		{
 			byte[] array;
 			int num = this.CheckStatueRegister(92274688u, out array);
 			byte[] array2;
-			this.CheckStatueRegister(897581056u, out array2);
+			int num2 = this.CheckStatueRegister(897581056u, out array2);
 			byte[] array3;
-			this.CheckStatueRegister(360710144u, out array3);
+			int num3 = this.CheckStatueRegister(360710144u, out array3);
 			byte[] array4 = new byte[4];
 			byte[] result;
-			if (num == 0)
+			if (num == 0 && num2 == 0 && num3 == 0)
 			{
 				array4[0] = array[0];
 				array4[1] = array2[0];

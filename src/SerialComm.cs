@@ -79,14 +79,15 @@ namespace BootISP
         /// <param name="e"></param>
         private void PortDataRecieved(object sender, SerialDataReceivedEventArgs e)
         {
-            // The read asks only for what BytesToRead reported. Read returns how many bytes it
-            // actually copied, and only that number advances write_ptr.
+            // The read asks only for what BytesToRead reported and read_buffer still has room
+            // for; the rest stays in the driver. Read returns how many bytes it actually copied,
+            // and only that number advances write_ptr.
             int count = m_port.BytesToRead;
             // Locking read_buffer serialises this with FetchOneByte and ReadPortThread, which move
             // the same pointers.
             lock (read_buffer)
             {
-                count = m_port.Read(read_buffer, this.write_ptr, count);
+                count = m_port.Read(read_buffer, this.write_ptr, Math.Min(count, read_buffer.Length - this.write_ptr));
                 this.write_ptr += count;
             }
         }
@@ -212,8 +213,8 @@ namespace BootISP
         {
             try
             {
-                // This reads straight from the port into read_buffer starting at index 0, not
-                // through write_ptr. The bytes are then copied into data.
+                // This reads straight from the port into data, so unread bytes in read_buffer
+                // and its pointers are left alone.
                 data = new byte[count];
                 int cur = 0;
                 int size = 0;
@@ -226,12 +227,11 @@ namespace BootISP
                     {
                         // Each read is capped at the bytes still needed, and extra bytes stay in
                         // the driver. Example: count 8, cur 5, 10 available reads 3.
-                        size = m_port.Read(read_buffer, cur, ((c > count - cur) ? count - cur : c));
+                        size = m_port.Read(data, cur, ((c > count - cur) ? count - cur : c));
                         cur += size;
                     }
                     if (cur >= count)
                     {
-                        Array.Copy(read_buffer, data, count);
                         return true;
                     }
                     // The timeout counts from the start of the whole call, not per byte. On
@@ -329,7 +329,7 @@ namespace BootISP
                     {
                         lock (read_buffer)
                         {
-                            count = m_port.Read(read_buffer, this.write_ptr, count);
+                            count = m_port.Read(read_buffer, this.write_ptr, Math.Min(count, read_buffer.Length - this.write_ptr));
                             this.write_ptr += count;
                         }
                     }

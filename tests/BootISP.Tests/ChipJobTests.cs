@@ -90,6 +90,46 @@ namespace BootISP.Tests
         }
 
         [Fact]
+        public void EraseFailsWhenTheChipRefusesTheBankEraseOrDoesNotAnswerAfterItsReset()
+        {
+            f.Boot.EraseType = EraseType.EraseAll;
+            f.Boot.UpdateInformation = true;
+            System.Collections.Generic.List<Bank> banks = f.DeviceProduct.Banks;
+            f.DeviceProduct.Banks = new System.Collections.Generic.List<Bank>();
+            try
+            {
+                f.Run(f.Boot.EraseAction);
+            }
+            finally
+            {
+                f.DeviceProduct.Banks = banks;
+            }
+            Assert.Equal("擦除失败", f.Status);
+
+            // The worker leaves alone an action it has no case for, so EraseProcess runs here, its
+            // result seen, as if the worker (or AutoRun, which goes on when it gives 0) ran it.
+            object idle = Support.Get(f.Boot, "action");
+            f.Boot.Target.Commands[BootCommandDefine.Start] = 0x55;
+            f.Boot.Timeout = 300;
+            foreach (EraseType type in new[] { EraseType.EraseAll, EraseType.EraseUnProtected })
+            {
+                f.Boot.EraseType = type;
+                Support.Set(f.Boot, "action", Enum.ToObject(idle.GetType(), 99));
+                try
+                {
+                    Assert.NotEqual(0, (int)Support.Call(f.Boot, "EraseProcess"));
+                }
+                finally
+                {
+                    Support.Set(f.Boot, "action", idle);
+                    // The stand-in drops a lone start byte that nothing follows for 100 ms.
+                    System.Threading.Thread.Sleep(300);
+                }
+                Assert.Equal("同步超时", f.Status);
+            }
+        }
+
+        [Fact]
         public void BlankCheckPassesOnABlankChipAndNamesTheRangeThatIsNot()
         {
             f.Run(f.Boot.CheckEmptyAction);
@@ -142,6 +182,18 @@ namespace BootISP.Tests
             f.Device.Write(0x08004401, new byte[] { (byte)~second[1] });
             f.Run(f.Boot.VerifyAction);
             Assert.StartsWith(failed, f.Status);
+        }
+
+        [Fact]
+        public void StopEndsAFullVerifyThatWaitsForABankCheckOfNoImage()
+        {
+            f.Boot.VerifyType = VerifyType.VerifyAll;
+            f.Boot.Target.Banks[0].VaildCRC = false;
+            f.Ui(f.Boot.VerifyAction);
+            System.Threading.Thread.Sleep(500);
+            Assert.Equal("全校验...", f.Status);
+            f.Run(f.Boot.StopAction);
+            Assert.Equal("停止", f.Status);
         }
 
         [Fact]
@@ -229,6 +281,58 @@ namespace BootISP.Tests
             f.Run(f.Boot.StopAction);
             Assert.Equal("停止", f.Status);
             Assert.Equal(first, f.Device.Read(0x08000000, first.Length));
+        }
+
+        [Fact]
+        public void BytesPastTheReceiveBufferWaitInThePortAndFetchBytesLeavesTheBufferedOnes()
+        {
+            SerialComm comm = Support.Get<SerialComm>(f.Boot, "comm_object");
+            byte[] data = Support.Bytes(1100, 17);
+            Support.Call(f.Device, "Send", new object[] { data });
+            System.Threading.Thread.Sleep(300);
+            Support.Call(comm, "PortDataRecieved", null, null);
+            byte[] rest;
+            Assert.True(comm.FetchBytes(76, out rest, 1000));
+            Assert.Equal(data.Skip(1024), rest);
+            byte[] buffered = new byte[1024];
+            for (int i = 0; i < buffered.Length; i++)
+            {
+                Assert.True(comm.FetchOneByte(out buffered[i], 0));
+            }
+            Assert.Equal(data.Take(1024), buffered);
+        }
+
+        [Fact]
+        public void ExternalFlashTakesTheConfigWordUnsignedAndAFailedStatusReadGivesNoValue()
+        {
+            Product target = f.Boot.Target;
+            string name = target.Name;
+            int external = target.ExternalFlash;
+            try
+            {
+                target.Name = "P136";
+                target.ExternalFlash = 1;
+                f.Device.Write(0xAE010005, new byte[] { 0x02 });
+                f.Device.Write(0xAE010015, new byte[] { 0x00 });
+                f.Device.Write(0xAE010035, new byte[] { 0x00, 0x00 });
+                LoadImage();
+                f.Boot.UpdateInformation = true;
+                f.Boot.EraseType = EraseType.EraseAll;
+                f.Run(f.Boot.ProgramAction);
+                Assert.Equal("烧录成功", f.Status);
+                byte[] word = f.Boot.CurrentChip.ConfigInfo.GetWholeWordBytes();
+                Assert.True(word[1] >= 0x80);
+                Assert.Equal(new byte[] { word[0], word[1], 0x00 }, f.Device.Read(0xAE010001, 3));
+
+                target.Name = "SSC1671";
+                target.Commands[BootCommandDefine.ReadMemory] = 0x12;
+                Assert.Null(f.Boot.ReadBPValue());
+            }
+            finally
+            {
+                target.Name = name;
+                target.ExternalFlash = external;
+            }
         }
 
         [Fact]
