@@ -114,16 +114,16 @@ namespace BootISP
                                     }
                                 }
                             }
-                            all_chips.Add(chip);
-                            // The list entry is added before this Add. If Add throws for a
-                            // DisplayName that is already a key, or a null one, the chip stays in
-                            // all_chips but is missing from chip_dict, and the rest of the file is
-                            // abandoned.
+                            // The dictionary entry is added first. If Add throws for a DisplayName
+                            // that is already a key, or a null one, the chip is in neither list.
                             chip_dict.Add(chip.DisplayName, chip);
+                            all_chips.Add(chip);
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        // A file that cannot be read is left out and its error logged.
+                        Log.LogException(ex);
                     }
                     finally
                     {

@@ -131,10 +131,16 @@ namespace BootISP
         private void TextBoxLostFouce(object sender,EventArgs e)
         {
             // MaxLength is 4, so padding always gives four digits and an empty box reads as
-            // "0000". A non-hex character makes int.Parse throw.
+            // "0000". Text that is not hex is warned about and not reported.
             string str_value = input_item.Text.PadLeft(4,'0');
-            int value = int.Parse(str_value,NumberStyles.HexNumber);
+            int value;
             Config.EnterItem config_item = this.config_item as Config.EnterItem;
+            if (!int.TryParse(str_value, NumberStyles.HexNumber, null, out value))
+            {
+                warning_label.Visible = true;
+                warning_label.Text = string.Format("{0}不是十六进制数", this.config_item.Name).Replace("_", "__");
+                return;
+            }
             if (value < config_item.Min)
             {
                 warning_label.Visible = true;

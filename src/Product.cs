@@ -222,6 +222,11 @@ namespace BootISP {
             foreach (Page f in Infos)
             {
                 uint end = f.Address + (uint)f.Size - 1;
+                if (Tuples.Count == 0)
+                {
+                    Tuples.Add(new Tuple<uint, uint>(f.Address, end));
+                    continue;
+                }
                 for (int t = 0; t < Tuples.Count; t++)
                 {
                     if (end < Tuples[t].Item1)

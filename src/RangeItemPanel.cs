@@ -152,6 +152,11 @@ namespace BootISP
 
         private void StartComboBoxSelectChanged(object sender, EventArgs e)
         {
+            // Nothing is reported until both a start and an end page are picked.
+            if (start_cb.SelectedItem == null || end_cb.SelectedItem == null)
+            {
+                return;
+            }
             int start_value = (int)start_cb.SelectedItem;
             int end_value = (int)end_cb.SelectedItem;
             this.Invoke(range_item_changed, (choose_item.SelectedItem as ComboBox)?.Tag, (uint)start_value, (uint)end_value);
@@ -159,6 +164,10 @@ namespace BootISP
 
         private void EndComboBoxSelectChanged(object sender, EventArgs e)
         {
+            if (start_cb.SelectedItem == null || end_cb.SelectedItem == null)
+            {
+                return;
+            }
             int start_value = (int)start_cb.SelectedItem;
             int end_value = (int)end_cb.SelectedItem;
             this.Invoke(range_item_changed, (choose_item.SelectedItem as ComboBox)?.Tag, (uint)start_value, (uint)end_value);
@@ -166,6 +175,10 @@ namespace BootISP
 
         private void ComboBoxSelectChanged(object sender, EventArgs e)
         {
+            if (start_cb.SelectedItem == null || end_cb.SelectedItem == null)
+            {
+                return;
+            }
             PageOperationInfo.PageItem selected = (choose_item.SelectedItem as ComboBox).Tag as PageOperationInfo.PageItem;
             this.Invoke(range_item_changed, selected, (uint)(int)start_cb.SelectedItem, (uint)(int)end_cb.SelectedItem);
         }

@@ -129,9 +129,16 @@ namespace BootISP.Tests
                 ComboBox wdt = Support.Get<ComboBox>(panels.OfType<ConfigItemPanel>().First(), "choose_item");
                 Assert.Equal("硬件启动", wdt.SelectedItem);
                 wdt.SelectedItem = "关闭";
+                ConfigItemPanel user = panels.OfType<ConfigItemPanel>().ElementAt(1);
+                Support.Get<TextBox>(user, "input_item").Text = "XYZ";
+                Support.Call(user, "TextBoxLostFouce", user, EventArgs.Empty);
+                Assert.Equal("USER__DATA不是十六进制数", f.Text("warning_lb"));
                 RangeItemPanel range = panels.OfType<RangeItemPanel>().Single();
                 Assert.Equal("指定页", Support.Get<ComboBox>(range, "choose_item").Text);
+                // An end page outside the list, then a start page: nothing is reported until both are picked.
+                Support.Get<ComboBox>(range, "end_cb").SelectedIndex = -1;
                 Support.Get<ComboBox>(range, "start_cb").SelectedItem = 2;
+                Assert.Equal(page_string, chip.PageInfo.CurrentString);
                 Support.Get<ComboBox>(range, "end_cb").SelectedItem = 5;
             });
             // The chip file's convert steps: word 1 bits 1..0 copied to word 3 bits 1..0, and the
