@@ -28,19 +28,17 @@ namespace BootISP
 
         private void Combine_Click(object sender, EventArgs e)
         {
-            // Convert.ToUInt32 throws on text that is not hex, and nothing here catches it.
-            if (crcAddress.Text != "") CRCAddress = Convert.ToUInt32(crcAddress.Text, 16);
-            else
+            // An empty box and text that is not hex are refused with a message.
+            if (!UInt32.TryParse(crcAddress.Text, System.Globalization.NumberStyles.HexNumber, null, out CRCAddress))
             {
-                MessageBox.Show("目标地址为空");
+                MessageBox.Show("目标地址为空或不是十六进制数");
                 return;
             }
-            if (Length_lb.Text == "" || Convert.ToInt32(Length_lb.Text, 16) == 0)
+            if (!Int32.TryParse(Length_lb.Text, System.Globalization.NumberStyles.HexNumber, null, out Length) || Length == 0)
             {
                 MessageBox.Show("数据长度不能为空并且要大于0");
                 return;
             }
-            Length = Convert.ToInt32(Length_lb.Text, 16);
             if (tb_hexfile.Text == "")
             {
                 MessageBox.Show("未选择文件");
@@ -93,22 +91,24 @@ namespace BootISP
         }
         private void crcAddress_MouseLeave(object sender, EventArgs e)
         {
-            if (crcAddress.Text != "")
+            int address;
+            if (Int32.TryParse(crcAddress.Text, System.Globalization.NumberStyles.HexNumber, null, out address))
             {
                 // The address is rounded down to a multiple of 4, e.g. 0x1003 becomes 0x1000. The
                 // proposed length is then address - validAddress, so the range ends right before
                 // the checksum.
-                crcAddress.Text = Convert.ToString((Convert.ToInt32(crcAddress.Text, 16)) / 4 * 4, 16).ToUpper().PadLeft(8, '0');
+                crcAddress.Text = Convert.ToString(address / 4 * 4, 16).ToUpper().PadLeft(8, '0');
                 Length_lb.Text = Convert.ToString(Convert.ToInt32(crcAddress.Text, 16) - validAddress, 16).ToUpper().PadLeft(8, '0');
             }
 
         }
         private void Length_lb_MouseLeave(object sender, EventArgs e)
         {
-            if (Length_lb.Text != "")
+            int length;
+            if (Int32.TryParse(Length_lb.Text, System.Globalization.NumberStyles.HexNumber, null, out length))
             {
                 // The length is rounded down to a multiple of 4, e.g. 0x7F becomes 0x7C.
-                Length_lb.Text = Convert.ToString((Convert.ToInt32(Length_lb.Text, 16)) / 4 * 4, 16).ToUpper().PadLeft(8, '0');
+                Length_lb.Text = Convert.ToString(length / 4 * 4, 16).ToUpper().PadLeft(8, '0');
             }
         }
 
@@ -126,22 +126,26 @@ namespace BootISP
             if (ofd.ShowDialog() == DialogResult.OK)
             {
                 bool statue = true;
-                // The comparison is case-sensitive. Any other extension loads nothing but still
-                // shows the path.
-                if (Path.GetExtension(ofd.FileName) == ".hex")
+                // The comparison ignores case. Any other extension is a format error.
+                string extension = Path.GetExtension(ofd.FileName).ToLower();
+                if (extension == ".hex")
                 {
                     statue = OpenHex(ofd.FileName);
                     filetype = 1;
                 }
-                else if (Path.GetExtension(ofd.FileName) == ".bin")
+                else if (extension == ".bin")
                 {
                     OpenBin(ofd.FileName);
                     filetype = 2;
                 }
-                else if (Path.GetExtension(ofd.FileName) == ".ihex")
+                else if (extension == ".ihex")
                 {
                     statue = OpenHex(ofd.FileName);
                     filetype = 3;
+                }
+                else
+                {
+                    statue = false;
                 }
                 if (statue == false)
                 {
@@ -155,87 +159,99 @@ namespace BootISP
         {
             string text = "";  //文件内容定义为字符串型
             string hex_string = "";
-            using (FileStream fsRead = new FileStream(filename, FileMode.Open))
+            // Read-only access, sharing with other readers and writers, opens a read-only file or
+            // one that another program holds open.
+            using (FileStream fsRead = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 StreamReader sr = new StreamReader(fsRead);   //实例化一个StreamReader对象（注意其引用了流fs）
                 text = sr.ReadToEnd(); //从头到尾读取整个文件的方法，txt中的文本内容视作一个字符串
-                // Splitting on ':' leaves each record without its colon: count is chars 0-1,
-                // address 2-5, type 6-7, and data starts at 8.
-                string[] lines = text.Split(':');
-                ArrayList extend = new ArrayList();
-                ArrayList data_lines = new ArrayList();
-                foreach (string str in lines)
+                try
                 {
-                    if (str != "")
+                    // Splitting on ':' leaves each record without its colon: count is chars 0-1,
+                    // address 2-5, type 6-7, and data starts at 8.
+                    string[] lines = text.Split(':');
+                    ArrayList extend = new ArrayList();
+                    ArrayList data_lines = new ArrayList();
+                    foreach (string str in lines)
                     {
-                        // A type 02 value is a segment base shifted by 4, so 0x1000 gives 0x10000.
-                        if (str.Substring(6, 2) == "02")//前面有两个字节的扩展地址
+                        if (str != "")
                         {
-                            int addr = Convert.ToInt32(str.Substring(8, 4), 16) << 4;
-                            extend.Add(addr);
+                            // A type 02 value is a segment base shifted by 4, so 0x1000 gives 0x10000.
+                            if (str.Substring(6, 2) == "02")//前面有两个字节的扩展地址
+                            {
+                                int addr = Convert.ToInt32(str.Substring(8, 4), 16) << 4;
+                                extend.Add(addr);
+                            }
+                            else if (str.Substring(6, 2) == "04")//前面有四个字节的扩展地址
+                            {
+                                // A type 04 value holds the upper 16 address bits, so 0x0800 gives
+                                // 0x08000000.
+                                int addr = Convert.ToInt32(str.Substring(8, 4), 16) << 16;
+                                extend.Add(addr);
+                            }
+                            else if (str.Substring(6, 2) == "00")
+                                data_lines.Add(str);
                         }
-                        else if (str.Substring(6, 2) == "04")//前面有四个字节的扩展地址
-                        {
-                            // A type 04 value holds the upper 16 address bits, so 0x0800 gives
-                            // 0x08000000.
-                            int addr = Convert.ToInt32(str.Substring(8, 4), 16) << 16;
-                            extend.Add(addr);
-                        }
-                        else if (str.Substring(6, 2) == "00")
-                            data_lines.Add(str);
                     }
+                    string[] data_lines_str = (string[])data_lines.ToArray(typeof(string));
+                    // This uses the last type 00 record in file order. A file with no such record
+                    // makes the index -1 and throws here, which is caught below.
+                    int last_lines = data_lines_str.Length;
+                    //最后一条数据记录的地址加上其长度，作为数据空间的结束偏移
+                    int addr_offset = Convert.ToInt32(data_lines_str[last_lines - 1].Substring(2, 4), 16) + Convert.ToInt32(data_lines_str[last_lines - 1].Substring(0, 2), 16);
+                    // Max over an empty object sequence returns null, meaning no extended-address
+                    // record was seen. The size is the largest base plus the end of the last data
+                    // record, e.g. 0x08000000 + 0xFFF0 + 0x10 = 0x08010000. Data beyond this makes
+                    // HexStringToByteArray return -2 and the load fail.
+                    object max = extend.ToArray().Max();
+                    int hex_length = max == null ? addr_offset : (int)(max) + addr_offset;
+                    hex_data = new byte[hex_length];
+                    // Bytes that no data record covers keep this fill and take part in the search for
+                    // validAddress below.
+                    hex_data = InitByteArray(hex_length, 16);
+                    int statue = HexStringToByteArray(lines, ref hex_data);
+                    if (statue != 0)
+                    {
+                        return false;
+                    }
+                    // validAddress is the first byte that is not 0xFF, and both the checksum range and
+                    // the suggested length start there. If every byte is 0xFF, it keeps its previous
+                    // value.
+                    for (int i = 0; i < hex_data.Length; i++)
+                    {
+                        if (hex_data[i] != 0xff)
+                        {
+                            validAddress = i;
+                            break;
+                        }
+                        else
+                            continue;
+                    }
+                    FileRange.Text = string.Format("当前文件空间范围：0x{0} ~ 0x{1}", Convert.ToString(validAddress, 16).PadLeft(8, '0').ToUpper(),
+                        Convert.ToString(hex_length - 1, 16).PadLeft(8, '0').ToUpper());
+                    return true;
                 }
-                string[] data_lines_str = (string[])data_lines.ToArray(typeof(string));
-                // This uses the last type 00 record in file order. A file with no such record
-                // makes the index -1 and throws here.
-                int last_lines = data_lines_str.Length;
-                //最后一条数据记录的地址加上其长度，作为数据空间的结束偏移
-                int addr_offset = Convert.ToInt32(data_lines_str[last_lines - 1].Substring(2, 4), 16) + Convert.ToInt32(data_lines_str[last_lines - 1].Substring(0, 2), 16);
-                // Max over an empty object sequence returns null, meaning no extended-address
-                // record was seen. The size is the largest base plus the end of the last data
-                // record, e.g. 0x08000000 + 0xFFF0 + 0x10 = 0x08010000. Data beyond this makes
-                // HexStringToByteArray return -2 and the load fail.
-                object max = extend.ToArray().Max();
-                int hex_length = max == null ? addr_offset : (int)(max) + addr_offset;
-                hex_data = new byte[hex_length];
-                // Bytes that no data record covers keep this fill and take part in the search for
-                // validAddress below.
-                hex_data = InitByteArray(hex_length, 16);
-                int statue = HexStringToByteArray(lines, ref hex_data);
-                if (statue != 0)
+                catch
                 {
+                    // A record too short for its fields, a digit that is not hex or a file with no data
+                    // record is a format error.
                     return false;
                 }
-                // validAddress is the first byte that is not 0xFF, and both the checksum range and
-                // the suggested length start there. If every byte is 0xFF, it keeps its previous
-                // value.
-                for (int i = 0; i < hex_data.Length; i++)
-                {
-                    if (hex_data[i] != 0xff)
-                    {
-                        validAddress = i;
-                        break;
-                    }
-                    else
-                        continue;
-                }
-                FileRange.Text = string.Format("当前文件空间范围：0x{0} ~ 0x{1}", Convert.ToString(validAddress, 16).PadLeft(8, '0').ToUpper(),
-                    Convert.ToString(hex_length - 1, 16).PadLeft(8, '0').ToUpper());
-                return true;
             }
         }
         /// <summary>
-        /// validAddress is left as an earlier hex load set it, or 0.
+        /// A bin file is taken whole, so validAddress is 0.
         /// </summary>
         private void OpenBin(string filename)
         {
-            FileStream fs = new FileStream(filename, FileMode.Open);
+            FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             BinaryReader binreader = new BinaryReader(fs);
             long filelength = fs.Length;
             hex_data = new byte[filelength];
             binreader.Read(hex_data, 0, hex_data.Length);
             fs.Close();
             binreader.Close();
+            validAddress = 0;
             FileRange.Text = string.Format("当前文件空间范围：0x00000000 ~ 0x{0}", Convert.ToString(filelength - 1, 16).PadLeft(8, '0').ToUpper());
         }
         private int SaveHex(byte[] hex)
@@ -621,11 +637,12 @@ namespace BootISP
 
         private void crcAddress_TextChanged(object sender, EventArgs e)
         {
-            if (crcAddress.Text != "")
+            int address;
+            if (Int32.TryParse(crcAddress.Text, System.Globalization.NumberStyles.HexNumber, null, out address))
             {
                 // This computes the same length but from the unrounded address. It runs on every
-                // keystroke, and Convert.ToInt32 throws on text that is not hex.
-                Length_lb.Text = Convert.ToString(Convert.ToInt32(crcAddress.Text, 16) - validAddress, 16).ToUpper().PadLeft(8, '0');
+                // keystroke; an empty box or text that is not hex clears the length.
+                Length_lb.Text = Convert.ToString(address - validAddress, 16).ToUpper().PadLeft(8, '0');
             }
             else
                 Length_lb.Text = "";

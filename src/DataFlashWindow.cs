@@ -592,15 +592,15 @@ namespace BootISP
             {
                 source = 0;
             }
-            // Only the 8 address digits can be selected. With Right, the caret advances one digit
-            // after an edit.
-            if (source > 8)
-            {
-                source = 8;
-            }
-            else if (target == Keys.Right)
+            // Only the 8 address digits, indexes 0 to 7, can be selected. With Right, the caret
+            // advances one digit after an edit and stays on the last digit at the end.
+            if (target == Keys.Right)
             {
                 source++;
+            }
+            if (source > 7)
+            {
+                source = 7;
             }
             address_tb.Select(source, 1);
             address_selected = new Tuple<int, int>(source, 1);
@@ -610,18 +610,22 @@ namespace BootISP
         private void address_tb_TextChanged(object sender, EventArgs e)
         {
             bool full = true;
-            UInt32 address = Convert.ToUInt32(address_tb.Text, 16);
-            foreach (Tuple<uint, int> page in PageData.Keys)
+            UInt32 address;
+            // An empty box or more than 32 bits of digits is in no page either.
+            if (UInt32.TryParse(address_tb.Text, System.Globalization.NumberStyles.HexNumber, null, out address))
             {
-                if (address >= page.Item1 && address < ((long)page.Item1 + page.Item2))
+                foreach (Tuple<uint, int> page in PageData.Keys)
                 {
-                    address = page.Item1;
-                    // The typed address is snapped to the start of the page containing it and
-                    // padded to 8 digits. Writing Text here can raise this handler again, and the
-                    // preview_address check keeps an unchanged page from being rebound.
-                    address_tb.Text = Convert.ToString(address, 16).PadLeft(8, '0');
-                    full = false;
-                    break;
+                    if (address >= page.Item1 && address < ((long)page.Item1 + page.Item2))
+                    {
+                        address = page.Item1;
+                        // The typed address is snapped to the start of the page containing it and
+                        // padded to 8 digits. Writing Text here can raise this handler again, and the
+                        // preview_address check keeps an unchanged page from being rebound.
+                        address_tb.Text = Convert.ToString(address, 16).PadLeft(8, '0');
+                        full = false;
+                        break;
+                    }
                 }
             }
             if (full)

@@ -63,6 +63,8 @@ namespace BootISP
 				}
 			}
 			cpy.Text = this.Text;
+			cpy.StartAddress = this.StartAddress;
+			cpy.Size = this.Size;
 			return cpy;
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -28,6 +29,31 @@ namespace BootISP.Tests
             CombineFile combine = f.Ui(() => new CombineFile(f.Boot));
             Assert.True(f.Ui(() => (bool)Support.Call(combine, "OpenHex", file)));
             return combine;
+        }
+
+        /// <summary>
+        /// Presses Hex/Bin and picks the file in the open dialog, as a user does; returns the message
+        /// shown, or null.
+        /// </summary>
+        string Choose(CombineFile combine, string file)
+        {
+            string message = Support.WithMessageBox(() =>
+            {
+                f.Window.BeginInvoke((MethodInvoker)(() => Support.Call(combine, "open_hex_Click", combine, EventArgs.Empty)));
+                Form dialog = null;
+                for (int i = 0; i < 500 && dialog == null; i++)
+                {
+                    Thread.Sleep(20);
+                    dialog = f.Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == "载入Hex/Bin文件" && form.Visible));
+                }
+                f.Ui(() =>
+                {
+                    dialog.Controls.OfType<ComboBox>().Single(box => box.Text == "").Text = file;
+                    dialog.Controls.OfType<Button>().Single(button => button.Text == "Open").PerformClick();
+                });
+            });
+            f.Ui(() => { });
+            return message;
         }
 
         [Theory]
@@ -66,16 +92,46 @@ namespace BootISP.Tests
             CombineFile combine = Open(Support.MakeHex(Tuple.Create(0x10u, data)));
             Assert.Equal(-3, combine.CreatNewHex(0x100, 0x200));
             Assert.Equal(-4, combine.CreatNewHex(0x100, 0x10));
+            f.Ui(() => Support.Get<TextBox>(combine, "crcAddress").Text = "12G");
+            Assert.Equal("", f.Ui(() => Support.Get<TextBox>(combine, "Length_lb").Text));
+            f.Ui(() => Support.Call(combine, "crcAddress_MouseLeave", combine, EventArgs.Empty));
+            Assert.Equal("目标地址为空或不是十六进制数", Support.WithMessageBox(() => f.Ui(() => Support.Call(combine, "Combine_Click", combine, EventArgs.Empty))));
 
+            // The bin file is opened in the same form, after the hex file.
             string bin = Path.GetTempFileName();
             File.WriteAllBytes(bin, data);
-            CombineFile from_bin = f.Ui(() => new CombineFile(f.Boot));
-            f.Ui(() => Support.Call(from_bin, "OpenBin", bin));
-            Assert.Equal(data, from_bin.hex_data);
-            Assert.Equal(0, from_bin.CreatNewHex(0x120, 0x20));
-            Assert.Equal(ChecksumHelper.GetCRC32(data.Take(0x20).ToArray()), BitConverter.ToUInt32(from_bin.new_data, 0x120));
-            Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF }, from_bin.new_data.Skip(0x110).Take(6));
-            Assert.True(from_bin.InitByteArray(5, 16).All(b => b == 0xFF));
+            f.Ui(() => Support.Call(combine, "OpenBin", bin));
+            Assert.Equal(data, combine.hex_data);
+            Assert.Equal(0, combine.CreatNewHex(0x120, 0x20));
+            Assert.Equal(ChecksumHelper.GetCRC32(data.Take(0x20).ToArray()), BitConverter.ToUInt32(combine.new_data, 0x120));
+            Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF }, combine.new_data.Skip(0x110).Take(6));
+            Assert.True(combine.InitByteArray(5, 16).All(b => b == 0xFF));
+        }
+
+        [Fact]
+        public void OnlyReadableImagesLoadWhateverTheirExtensionsCaseOrWhoElseHasThemOpen()
+        {
+            CombineFile combine = f.Ui(() => new CombineFile(f.Boot));
+            string hex = Support.MakeHex(Tuple.Create(0x10u, data));
+            string upper = Path.ChangeExtension(hex, ".HEX");
+            File.Move(hex, upper);
+            using (new FileStream(upper, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.Null(Choose(combine, upper));
+            }
+            Assert.Equal(upper, f.Ui(() => Support.Get<TextBox>(combine, "tb_hexfile").Text));
+            Assert.Equal(data, combine.hex_data.Skip(0x10));
+
+            string text = Path.GetTempFileName() + ".txt";
+            File.WriteAllText(text, "");
+            Assert.Equal("文件格式错误，载入失败", Choose(combine, text));
+            Assert.Equal(upper, f.Ui(() => Support.Get<TextBox>(combine, "tb_hexfile").Text));
+
+            string no_data = Path.GetTempFileName() + ".hex";
+            File.WriteAllText(no_data, ":020000040800F2\r\n:00000001FF\r\n");
+            Assert.Equal("文件格式错误，载入失败", Choose(combine, no_data));
+            File.WriteAllText(no_data, ":0400000001\r\n:00000001FF\r\n");
+            Assert.False(f.Ui(() => (bool)Support.Call(combine, "OpenHex", no_data)));
         }
     }
 }

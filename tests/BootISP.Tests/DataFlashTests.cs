@@ -106,6 +106,13 @@ namespace BootISP.Tests
             f.Ui(() => { w.GotoByteIndex((int)PageAddress + 0x13); Support.Call(w, "two_byte_Click", w, EventArgs.Empty); });
             Assert.Equal(DisplayMode.TwoByte, Data.EditorMode);
             Assert.Equal((int)PageAddress + 0x13, Caret());
+
+            // After the last address digit the caret stays on it; an emptied box is in no page.
+            RichTextBox address = Support.Get<RichTextBox>(w, "address_tb");
+            f.Ui(() => Support.Call(w, "TextBoxSelectIndex", 7, Keys.Right));
+            Assert.Equal(Tuple.Create(7, 1), f.Ui(() => Tuple.Create(address.SelectionStart, address.SelectionLength)));
+            Assert.Equal("地址溢出", Support.WithMessageBox(() => f.Ui(() => address.Text = "")));
+            Assert.Equal("00000000", f.Ui(() => address.Text));
         }
 
         [Fact]

@@ -41,6 +41,10 @@ namespace BootISP.Tests
                 Assert.Equal(HexHelper.GetASCII(data.Hex[i]), data.Text[line_length * (i / 16 + 1) - (17 - i % 16)]);
             }
             Assert.Equal('A', data.Text[line_length - 17 + 5]);
+            HexData copy = data.GetDeepCopy();
+            Assert.Equal(0, copy.ParseData());
+            Assert.Equal(data.Text, copy.Text);
+            Assert.Equal(data.Size, copy.Size);
 
             string text = data.Text;
             data.Hex = new byte[10];

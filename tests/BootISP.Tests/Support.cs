@@ -59,23 +59,24 @@ namespace BootISP.Tests
         }
 
         /// <summary>
-        /// Runs act (which shows the box on the window's thread), closing the first MessageBox that
-        /// opens; returns its text, or null if none opened.
+        /// Runs act (which shows the box on the window's thread), closing every MessageBox that
+        /// opens meanwhile; returns the first one's text, or null if none opened.
         /// </summary>
         public static string WithMessageBox(Action act)
         {
             string text = null;
             bool done = false;
+            System.Collections.Generic.HashSet<Form> closed = new System.Collections.Generic.HashSet<Form>();
             Thread watcher = new Thread(() =>
             {
-                while (!done && text == null)
+                while (!done)
                 {
                     Thread.Sleep(50);
                     foreach (Form form in Application.OpenForms)
                     {
-                        if (form.GetType().Name == "MessageBoxForm")
+                        if (form.GetType().Name == "MessageBoxForm" && closed.Add(form))
                         {
-                            text = (string)Get(form, "msgbox_text");
+                            text = text ?? (string)Get(form, "msgbox_text");
                             form.BeginInvoke((MethodInvoker)form.Close);
                             break;
                         }
@@ -94,7 +95,9 @@ namespace BootISP.Tests
             }
             finally
             {
+                // Joined, so that it closes no box of a later call.
                 done = true;
+                watcher.Join();
             }
             return text;
         }
