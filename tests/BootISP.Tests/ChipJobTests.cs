@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -94,8 +95,8 @@ namespace BootISP.Tests
         {
             f.Boot.EraseType = EraseType.EraseAll;
             f.Boot.UpdateInformation = true;
-            System.Collections.Generic.List<Bank> banks = f.DeviceProduct.Banks;
-            f.DeviceProduct.Banks = new System.Collections.Generic.List<Bank>();
+            List<Bank> banks = f.DeviceProduct.Banks;
+            f.DeviceProduct.Banks = new List<Bank>();
             try
             {
                 f.Run(f.Boot.EraseAction);
