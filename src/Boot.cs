@@ -963,8 +963,7 @@ namespace BootISP
 					if (num != 0)
 					{
 						MainWindow.Instance.SetActionLabel("解除BP保护失败");
-						int result = -1;
-						return result;
+						return -1;
 					}
 				}
 			}
@@ -1012,8 +1011,7 @@ namespace BootISP
 							if (this.action == ActionType.None)
 							{
 								MainWindow.Instance.SetActionLabel("停止");
-								int result = 1;
-								return result;
+								return 1;
 							}
 							// Pages with a negative Index have no erase number and are skipped.
 							if (current.Index < 0)
@@ -1025,8 +1023,7 @@ namespace BootISP
 							if (num != 0)
 							{
 								MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current.Name));
-								int result = num;
-								return result;
+								return num;
 							}
 						}
 						// After the Info pages are erased, the target is reset and start bytes are
@@ -1034,8 +1031,7 @@ namespace BootISP
 						num = this.Reset();
 						if (num != 0)
 						{
-							int result = num;
-							return result;
+							return num;
 						}
 						DateTime now = DateTime.Now;
 						while (this.ContinualStartProcess() != 0)
@@ -1043,15 +1039,13 @@ namespace BootISP
 							if (this.action == ActionType.None)
 							{
 								MainWindow.Instance.SetActionLabel("停止");
-								int result = 1;
-								return result;
+								return 1;
 							}
 							TimeSpan timeSpan = DateTime.Now - now;
 							if (timeSpan.TotalMilliseconds > this.Timeout)
 							{
 								MainWindow.Instance.SetActionLabel(string.Format("同步超时", new object[0]));
-								int result = -1;
-								return result;
+								return -1;
 							}
 						}
 					}
@@ -1063,15 +1057,13 @@ namespace BootISP
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
-							int result = 1;
-							return result;
+							return 1;
 						}
 						num = this.EraseBank(current2.Index);
 						if (num != 0)
 						{
 							MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current2.Name));
-							int result = num;
-							return result;
+							return num;
 						}
 					}
 					break;
@@ -1110,8 +1102,7 @@ namespace BootISP
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
-							int result = 1;
-							return result;
+							return 1;
 						}
 						if (current.Index < 0)
 						{
@@ -1122,15 +1113,13 @@ namespace BootISP
 						if (num != 0)
 						{
 							MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current.Name));
-							int result = num;
-							return result;
+							return num;
 						}
 					}
 					num = this.Reset();
 					if (num != 0)
 					{
-						int result = num;
-						return result;
+						return num;
 					}
 					DateTime now2 = DateTime.Now;
 					while (this.ContinualStartProcess() != 0)
@@ -1138,15 +1127,13 @@ namespace BootISP
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
-							int result = 1;
-							return result;
+							return 1;
 						}
 						TimeSpan timeSpan2 = DateTime.Now - now2;
 						if (timeSpan2.TotalMilliseconds > this.Timeout)
 						{
 							MainWindow.Instance.SetActionLabel(string.Format("同步超时", new object[0]));
-							int result = -1;
-							return result;
+							return -1;
 						}
 					}
 					// Flash pages are erased one at a time after the resync, skipping those with
@@ -1156,8 +1143,7 @@ namespace BootISP
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
-							int result = 1;
-							return result;
+							return 1;
 						}
 						if (current.Index < 0)
 						{
@@ -1174,8 +1160,7 @@ namespace BootISP
 							if (num != 0)
 							{
 								MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current.Name));
-								int result = num;
-								return result;
+								return num;
 							}
 						}
 					}
@@ -1191,8 +1176,7 @@ namespace BootISP
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
-							int result = 1;
-							return result;
+							return 1;
 						}
 						if (current.Index < 0)
 						{
@@ -1209,8 +1193,7 @@ namespace BootISP
 							if (num != 0)
 							{
 								MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current.Name));
-								int result = num;
-								return result;
+								return num;
 							}
 						}
 					}
@@ -1221,8 +1204,7 @@ namespace BootISP
 							if (this.action == ActionType.None)
 							{
 								MainWindow.Instance.SetActionLabel("停止");
-								int result = 1;
-								return result;
+								return 1;
 							}
 							if (current2.Index < 0)
 							{
@@ -1239,8 +1221,7 @@ namespace BootISP
 								if (num != 0)
 								{
 									MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current2.Name));
-									int result = num;
-									return result;
+									return num;
 								}
 							}
 						}
@@ -1270,8 +1251,7 @@ namespace BootISP
 				if (num != 0)
 				{
 					MainWindow.Instance.SetActionLabel(string.Format("Go 0xFFFFFFFF失败", new object[0]));
-					int result = num;
-					return result;
+					return num;
 				}
 			}
 			else
@@ -1297,8 +1277,7 @@ namespace BootISP
 						if (num2 != 0)
 						{
 							MainWindow.Instance.SetActionLabel(string.Format("{0}地址写入失败", Convert.ToString((long)key, 16)));
-							int result = num2;
-							return result;
+							return num2;
 						}
 					}
 				}
@@ -1310,15 +1289,13 @@ namespace BootISP
 						if (num != 0)
 						{
 							MainWindow.Instance.SetActionLabel(string.Format("0x40080000地址写入失败", new object[0]));
-							int result = num;
-							return result;
+							return num;
 						}
 						num = this.WriteMemory(1074268196u, ByteHelper.GetBytesLittleEnd(1u), true);
 						if (num != 0)
 						{
 							MainWindow.Instance.SetActionLabel(string.Format("0x40080824地址写入失败", new object[0]));
-							int result = num;
-							return result;
+							return num;
 						}
 					}
 				}
@@ -1346,8 +1323,7 @@ namespace BootISP
 				if (this.action == ActionType.None)
 				{
 					MainWindow.Instance.SetActionLabel("停止");
-					int result = 1;
-					return result;
+					return 1;
 				}
 				if (num2 + (uint)num3 == current.Address)
 				{
@@ -1362,14 +1338,12 @@ namespace BootISP
 						if (num != 0)
 						{
 							MainWindow.Instance.SetActionLabel("查空失败");
-							int result = num;
-							return result;
+							return num;
 						}
 						if (!flag)
 						{
 							MainWindow.Instance.SetActionLabel(string.Format("地址0x{0}~0x{1}非空", Utils.ConvertToString(num2, 16, true), Utils.ConvertToString((uint)((ulong)num2 + (ulong)((long)num3) - 1uL), 16, true)));
-							int result = num;
-							return result;
+							return num;
 						}
 					}
 					num2 = current.Address;
@@ -1384,14 +1358,12 @@ namespace BootISP
 				if (num != 0)
 				{
 					MainWindow.Instance.SetActionLabel("查空失败");
-					int result = num;
-					return result;
+					return num;
 				}
 				if (!flag)
 				{
 					MainWindow.Instance.SetActionLabel(string.Format("地址0x{0}~0x{1}非空", Utils.ConvertToString(num2, 16, true), Utils.ConvertToString((uint)((ulong)num2 + (ulong)((long)num3) - 1uL), 16, true)));
-					int result = num;
-					return result;
+					return num;
 				}
 			}
 			// With no pages, num stays -1 and the check is reported as failed.
@@ -1415,8 +1387,7 @@ namespace BootISP
 				if (this.action == ActionType.None)
 				{
 					MainWindow.Instance.SetActionLabel("停止");
-					int result = 1;
-					return result;
+					return 1;
 				}
 				// Pages that report IsEmpty are skipped and stay as erased.
 				if (current.IsEmpty())
@@ -1429,8 +1400,7 @@ namespace BootISP
 					if (num != 0)
 					{
 						MainWindow.Instance.SetActionLabel(string.Format("{0}烧录失败", current.Name));
-						int result = num;
-						return result;
+						return num;
 					}
 				}
 			}
@@ -1445,8 +1415,7 @@ namespace BootISP
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
-							int result = 1;
-							return result;
+							return 1;
 						}
 						if (current.IsEmpty())
 						{
@@ -1458,8 +1427,7 @@ namespace BootISP
 							if (num != 0)
 							{
 								MainWindow.Instance.SetActionLabel(string.Format("{0}烧录失败", current.Name));
-								int result = num;
-								return result;
+								return num;
 							}
 						}
 					}
@@ -1475,8 +1443,7 @@ namespace BootISP
 							if (this.action == ActionType.None)
 							{
 								MainWindow.Instance.SetActionLabel("停止");
-								int result = 1;
-								return result;
+								return 1;
 							}
 							if (page.IsEmpty())
 							{
@@ -1488,8 +1455,7 @@ namespace BootISP
 								if (num != 0)
 								{
 									MainWindow.Instance.SetActionLabel(string.Format("{0}烧录失败", page.Name));
-									int result = num;
-									return result;
+									return num;
 								}
 							}
 						}
@@ -1546,8 +1512,7 @@ namespace BootISP
 				num2 = this.WriteMemory(address + (uint)(num++ * Target.PacketSize), this.packet_buffer, false);
 				if (num2 != 0)
 				{
-					int result = num2;
-					return result;
+					return num2;
 				}
 				num3 = data.Length - num * Target.PacketSize;
 			}
@@ -1573,8 +1538,7 @@ namespace BootISP
                 if (num2 != 0)
                 {
                     MainWindow.Instance.SetActionLabel("写入失败");
-                    int result = num2;
-                    return result;
+                    return num2;
                 }
                 num3 = data.Length - num * Target.PacketSize;
             }
@@ -1624,8 +1588,7 @@ namespace BootISP
 					if (this.Target.Banks == null)
 					{
 						MainWindow.Instance.SetActionLabel("无Bank信息");
-						int result = num;
-						return result;
+						return num;
 					}
 					// In a full verify, Info pages are compared page by page before any bank.
 					if (this.UpdateInformation)
@@ -1635,14 +1598,12 @@ namespace BootISP
 							if (this.action == ActionType.None)
 							{
 								MainWindow.Instance.SetActionLabel("停止");
-								int result = 1;
-								return result;
+								return 1;
 							}
 							num = this.VerifyPage(current);
 							if (num != 0)
 							{
-								int result = num;
-								return result;
+								return num;
 							}
 						}
 					}
@@ -1651,8 +1612,7 @@ namespace BootISP
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
-							int result = 1;
-							return result;
+							return 1;
 						}
 						// With READ, every Flash page is read back once for each bank in the list.
 						if (this.Target.CheckType == ChecksumHelper.ChecksumType.READ)
@@ -1662,14 +1622,12 @@ namespace BootISP
 								if (this.action == ActionType.None)
 								{
 									MainWindow.Instance.SetActionLabel("停止");
-									int result = 1;
-									return result;
+									return 1;
 								}
 								num = VerifyPage(current);
 								if (num != 0)
 								{
-									int result = num;
-									return result;
+									return num;
 								}
 							}
 						}
@@ -1678,8 +1636,7 @@ namespace BootISP
 							num = VerifyBank(bank);
 							if (num != 0)
 							{
-								int result = num;
-								return result;
+								return num;
 							}
 						}
 					}
@@ -1700,8 +1657,7 @@ namespace BootISP
 							if (this.action == ActionType.None)
 							{
 								MainWindow.Instance.SetActionLabel("停止");
-								int result = 1;
-								return result;
+								return 1;
 							}
 							if (current.IsEmpty())
 							{
@@ -1712,8 +1668,7 @@ namespace BootISP
 								num = VerifyPage(current);
 								if (num != 0)
 								{
-									int result = num;
-									return result;
+									return num;
 								}
 							}
 						}
@@ -1746,8 +1701,7 @@ namespace BootISP
 								if (this.action == ActionType.None)
 								{
 									MainWindow.Instance.SetActionLabel("停止");
-									int result = 1;
-									return result;
+									return 1;
 								}
 								if (current.IsEmpty())
 								{
@@ -1758,8 +1712,7 @@ namespace BootISP
 									num = this.VerifyPage(current);
 									if (num != 0)
 									{
-										int result = num;
-										return result;
+										return num;
 									}
 								}
 							}
@@ -1864,8 +1817,7 @@ namespace BootISP
 			if (num != 0)
 			{
 				MainWindow.Instance.SetActionLabel(string.Format("{0}读取校验失败", bank.Name));
-				int result = num;
-				return result;
+				return num;
 			}
 			// Blocks, polling every 10 ms, until the background calculation marks this bank valid
 			// or Stop is pressed. The chip is queried first, so both run at the same time.
@@ -1874,8 +1826,7 @@ namespace BootISP
 				if (this.action == ActionType.None)
 				{
 					MainWindow.Instance.SetActionLabel("停止");
-					int result = 1;
-					return result;
+					return 1;
 				}
 				Thread.Sleep(10);
 			}
@@ -2018,8 +1969,7 @@ namespace BootISP
 				result = this.ReadMemory(address + (uint)(num * Target.PacketSize), num3, out array);
 				if (result != 0)
 				{
-					int num4 = result;
-					return num4;
+					return result;
 				}
 				Array.Copy(array, 0, data, num++ * Target.PacketSize, num3);
 				num2 = data.Length - num * Target.PacketSize;
@@ -2135,8 +2085,7 @@ namespace BootISP
 				int num = this.SimpleGoAddressProcess(address);
 				if (num != 0)
 				{
-					int result = num;
-					return result;
+					return num;
 				}
 			}
 			// One failure counter, starting at 1, serves every step. The fourth failure in total
@@ -2151,8 +2100,7 @@ namespace BootISP
 					if (this.action == ActionType.None)
 					{
 						MainWindow.Instance.SetActionLabel("停止");
-						int result = 1;
-						return result;
+						return 1;
 					}
 				}
 				Thread.Sleep(this.AutoGap);
@@ -2160,8 +2108,7 @@ namespace BootISP
 				{
 					if (num3++ > num2)
 					{
-						int result = -1;
-						return result;
+						return -1;
 					}
 				}
 				else
@@ -2169,8 +2116,7 @@ namespace BootISP
 					if (this.action == ActionType.None)
 					{
 						MainWindow.Instance.SetActionLabel("停止");
-						int result = 1;
-						return result;
+						return 1;
 					}
 					Thread.Sleep(this.AutoGap);
 					// EraseProcess repeats this unlock when it runs under the same settings.
@@ -2193,8 +2139,7 @@ namespace BootISP
 							if (num != 0)
 							{
 								MainWindow.Instance.SetActionLabel("解除BP保护失败");
-								int result = -1;
-								return result;
+								return -1;
 							}
 						}
 					}
@@ -2202,8 +2147,7 @@ namespace BootISP
 					{
 						if (num3++ > num2)
 						{
-							int result = -1;
-							return result;
+							return -1;
 						}
 					}
 					else
@@ -2211,16 +2155,14 @@ namespace BootISP
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
-							int result = 1;
-							return result;
+							return 1;
 						}
 						Thread.Sleep(this.AutoGap);
 						if (this.ProgramProcess() != 0)
 						{
 							if (num3++ > num2)
 							{
-								int result = -1;
-								return result;
+								return -1;
 							}
 						}
 						else
@@ -2228,16 +2170,14 @@ namespace BootISP
 							if (this.action == ActionType.None)
 							{
 								MainWindow.Instance.SetActionLabel("停止");
-								int result = 1;
-								return result;
+								return 1;
 							}
 							Thread.Sleep(this.AutoGap);
 							if (this.VerifyType != VerifyType.None && this.VerifyProcess() != 0)
 							{
 								if (num3++ > num2)
 								{
-									int result = -1;
-									return result;
+									return -1;
 								}
 							}
 							else
@@ -2245,16 +2185,14 @@ namespace BootISP
 								if (this.action == ActionType.None)
 								{
 									MainWindow.Instance.SetActionLabel("停止");
-									int result = 1;
-									return result;
+									return 1;
 								}
 								Thread.Sleep(this.AutoGap);
 								if (this.GoAfterProgram && this.GoAddressProcess(this.TargetAddress) != 0)
 								{
 									if (num3++ > num2)
 									{
-										int result = -1;
-										return result;
+										return -1;
 									}
 								}
 								else
@@ -2262,8 +2200,7 @@ namespace BootISP
 									if (this.action == ActionType.None)
 									{
 										MainWindow.Instance.SetActionLabel("停止");
-										int result = 1;
-										return result;
+										return 1;
 									}
 									break;
 								}
@@ -2413,8 +2350,7 @@ namespace BootISP
 				{
 					if (num2++ > num)
 					{
-						int result = -1;
-						return result;
+						return -1;
 					}
 				}
 				else
@@ -2424,8 +2360,7 @@ namespace BootISP
 					{
 						if (num2++ > num)
 						{
-							int result = -1;
-							return result;
+							return -1;
 						}
 					}
 					else
@@ -2437,8 +2372,7 @@ namespace BootISP
 						{
 							if (num2++ > num)
 							{
-								int result = -1;
-								return result;
+								return -1;
 							}
 						}
 						else
@@ -2448,8 +2382,7 @@ namespace BootISP
 							{
 								if (num2++ > num)
 								{
-									int result = -1;
-									return result;
+									return -1;
 								}
 							}
 							else
@@ -2461,8 +2394,7 @@ namespace BootISP
 								{
 									if (num2++ > num)
 									{
-										int result = -1;
-										return result;
+										return -1;
 									}
 								}
 								else
@@ -2477,8 +2409,7 @@ namespace BootISP
 										{
 											if (num2++ > num)
 											{
-												int result = -1;
-												return result;
+												return -1;
 											}
 											continue;
 										}
@@ -2506,8 +2437,7 @@ namespace BootISP
 				{
 					if (num2++ > num)
 					{
-						int result = -1;
-						return result;
+						return -1;
 					}
 				}
 				else
@@ -2517,8 +2447,7 @@ namespace BootISP
 					{
 						if (num2++ > num)
 						{
-							int result = -1;
-							return result;
+							return -1;
 						}
 					}
 					else
@@ -2530,8 +2459,7 @@ namespace BootISP
 						{
 							if (num2++ > num)
 							{
-								int result = -1;
-								return result;
+								return -1;
 							}
 						}
 						else
@@ -2541,8 +2469,7 @@ namespace BootISP
 							{
 								if (num2++ > num)
 								{
-									int result = -1;
-									return result;
+									return -1;
 								}
 							}
 							else
@@ -2554,8 +2481,7 @@ namespace BootISP
 								{
 									if (num2++ > num)
 									{
-										int result = -1;
-										return result;
+										return -1;
 									}
 								}
 								else
@@ -2567,8 +2493,7 @@ namespace BootISP
 										{
 											if (num2++ > num)
 											{
-												int result = -1;
-												return result;
+												return -1;
 											}
 											continue;
 										}
@@ -3033,26 +2958,22 @@ namespace BootISP
 				int num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(100663296u), false);
 				if (num != 0)
 				{
-					int result = num;
-					return result;
+					return num;
 				}
 				num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(100663297u), false);
 				if (num != 0)
 				{
-					int result = num;
-					return result;
+					return num;
 				}
 				num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(92274688u), false);
 				if (num != 0)
 				{
-					int result = num;
-					return result;
+					return num;
 				}
 				num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(92274689u), false);
 				if (num != 0)
 				{
-					int result = num;
-					return result;
+					return num;
 				}
 				byte[] data;
 				if (this.ReadMemory(1074005152u, 4, out data) == 0)
@@ -3070,14 +2991,12 @@ namespace BootISP
 					int num4 = num3;
 					if (num4 != 1)
 					{
-						int result = 1;
-						return result;
+						return 1;
 					}
 				}
 				else
 				{
-					int result = -1;
-					return result;
+					return -1;
 				}
 			}
 			else
@@ -3088,8 +3007,7 @@ namespace BootISP
 					int num = this.WriteMemory(2919301126u, array, false);
 					if (num != 0)
 					{
-						int result = num;
-						return result;
+						return num;
 					}
 					byte[] data;
 					if (this.ReadMemory(2919301125u, 2, out data) == 0)
@@ -3107,14 +3025,12 @@ namespace BootISP
 						int num7 = num6;
 						if (num7 != 1)
 						{
-							int result = 1;
-							return result;
+							return 1;
 						}
 					}
 					else
 					{
-						int result = -1;
-						return result;
+						return -1;
 					}
 				}
 			}
@@ -3161,20 +3077,17 @@ namespace BootISP
 			num = this.WriteMemory(1074005160u, ByteHelper.GetBytesLittleEnd(value), false);
 			if (num != 0)
 			{
-				int result = num;
-				return result;
+				return num;
 			}
 			num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(value2), false);
 			if (num != 0)
 			{
-				int result = num;
-				return result;
+				return num;
 			}
 			num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(value3), false);
 			if (num != 0)
 			{
-				int result = num;
-				return result;
+				return num;
 			}
 			return 0;
 		}
@@ -3188,14 +3101,12 @@ namespace BootISP
 			int num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(checkdata), false);
 			if (num != 0)
 			{
-				int result2 = num;
-				return result2;
+				return num;
 			}
 			num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(checkdata + 1u), false);
 			if (num != 0)
 			{
-				int result2 = num;
-				return result2;
+				return num;
 			}
 			byte[] array;
 			if (this.ReadMemory(1074005152u, 4, out array) == 0)
