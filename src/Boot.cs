@@ -1044,7 +1044,7 @@ namespace BootISP
 							TimeSpan timeSpan = DateTime.Now - now;
 							if (timeSpan.TotalMilliseconds > this.Timeout)
 							{
-								MainWindow.Instance.SetActionLabel(string.Format("同步超时", new object[0]));
+								MainWindow.Instance.SetActionLabel("同步超时");
 								return -1;
 							}
 						}
@@ -1132,7 +1132,7 @@ namespace BootISP
 						TimeSpan timeSpan2 = DateTime.Now - now2;
 						if (timeSpan2.TotalMilliseconds > this.Timeout)
 						{
-							MainWindow.Instance.SetActionLabel(string.Format("同步超时", new object[0]));
+							MainWindow.Instance.SetActionLabel("同步超时");
 							return -1;
 						}
 					}
@@ -1250,7 +1250,7 @@ namespace BootISP
 				int num = this.GoAddress(4294967295u);
 				if (num != 0)
 				{
-					MainWindow.Instance.SetActionLabel(string.Format("Go 0xFFFFFFFF失败", new object[0]));
+					MainWindow.Instance.SetActionLabel("Go 0xFFFFFFFF失败");
 					return num;
 				}
 			}
@@ -1288,13 +1288,13 @@ namespace BootISP
 						int num = this.WriteMemory(1074266112u, ByteHelper.GetBytesLittleEnd(1437231510u), false);
 						if (num != 0)
 						{
-							MainWindow.Instance.SetActionLabel(string.Format("0x40080000地址写入失败", new object[0]));
+							MainWindow.Instance.SetActionLabel("0x40080000地址写入失败");
 							return num;
 						}
 						num = this.WriteMemory(1074268196u, ByteHelper.GetBytesLittleEnd(1u), true);
 						if (num != 0)
 						{
-							MainWindow.Instance.SetActionLabel(string.Format("0x40080824地址写入失败", new object[0]));
+							MainWindow.Instance.SetActionLabel("0x40080824地址写入失败");
 							return num;
 						}
 					}
@@ -1342,7 +1342,7 @@ namespace BootISP
 						}
 						if (!flag)
 						{
-							MainWindow.Instance.SetActionLabel(string.Format("地址0x{0}~0x{1}非空", Utils.ConvertToString(num2, 16, true), Utils.ConvertToString((uint)((ulong)num2 + (ulong)((long)num3) - 1uL), 16, true)));
+							MainWindow.Instance.SetActionLabel(string.Format("地址0x{0}~0x{1}非空", Utils.ConvertToString(num2, 16, true), Utils.ConvertToString((uint)(num2 + num3 - 1), 16, true)));
 							return num;
 						}
 					}
@@ -1362,7 +1362,7 @@ namespace BootISP
 				}
 				if (!flag)
 				{
-					MainWindow.Instance.SetActionLabel(string.Format("地址0x{0}~0x{1}非空", Utils.ConvertToString(num2, 16, true), Utils.ConvertToString((uint)((ulong)num2 + (ulong)((long)num3) - 1uL), 16, true)));
+					MainWindow.Instance.SetActionLabel(string.Format("地址0x{0}~0x{1}非空", Utils.ConvertToString(num2, 16, true), Utils.ConvertToString((uint)(num2 + num3 - 1), 16, true)));
 					return num;
 				}
 			}
@@ -1675,7 +1675,7 @@ namespace BootISP
 						// In a page verify, Info pages are checked only after EraseAll (RDP, then
 						// CPROP) or EraseUnProtected (RDP only). After ErasePage the list stays
 						// empty.
-						if (this.UpdateInformation && this.Target.Infos.Count<Page>() != 0)
+						if (this.UpdateInformation && this.Target.Infos.Count != 0)
 						{
 							List<Page> list = new List<Page>();
 							if (this.EraseType == EraseType.ErasePage)
@@ -2824,7 +2824,7 @@ namespace BootISP
 			}
 			// Example: 512 becomes "0200", giving high byte 0x02 and low byte 0x00. Values above
 			// 0xFFFF yield more digits, and only the first four are used.
-			string text = Convert.ToString((long)((ulong)status_register), 16).PadLeft(4, '0');
+			string text = Convert.ToString(status_register, 16).PadLeft(4, '0');
 			int num2 = Convert.ToByte(text.Substring(0, 2), 16);
 			int num3 = Convert.ToByte(text.Substring(2, 2), 16);
 			if (array[0] != (byte)num3)
@@ -2871,7 +2871,7 @@ namespace BootISP
 			// first.
 			byte[] bytesLittleEnd = ByteHelper.GetBytesLittleEnd(status_register);
 			byte[] array = new byte[3];
-			bytesLittleEnd.Take(3).ToArray<byte>().CopyTo(array, 0);
+			bytesLittleEnd.Take(3).ToArray().CopyTo(array, 0);
 			num = this.WriteMemory(2919301121u, array, false);
 			if (num != 0)
 			{
