@@ -1247,7 +1247,7 @@ namespace BootISP
 		{
 			if (this.Target.SoftwareReset == 1)
 			{
-				int num = this.GoAddress(4294967295u);
+				int num = this.GoAddress(0xFFFFFFFFu);
 				if (num != 0)
 				{
 					MainWindow.Instance.SetActionLabel("Go 0xFFFFFFFF失败");
@@ -1285,13 +1285,13 @@ namespace BootISP
 				{
 					if (this.Target.SoftwareReset == 3)
 					{
-						int num = this.WriteMemory(1074266112u, ByteHelper.GetBytesLittleEnd(1437231510u), false);
+						int num = this.WriteMemory(0x40080000u, ByteHelper.GetBytesLittleEnd(0x55AA6996u), false);
 						if (num != 0)
 						{
 							MainWindow.Instance.SetActionLabel("0x40080000地址写入失败");
 							return num;
 						}
-						num = this.WriteMemory(1074268196u, ByteHelper.GetBytesLittleEnd(1u), true);
+						num = this.WriteMemory(0x40080824u, ByteHelper.GetBytesLittleEnd(1u), true);
 						if (num != 0)
 						{
 							MainWindow.Instance.SetActionLabel("0x40080824地址写入失败");
@@ -2081,7 +2081,7 @@ namespace BootISP
 			// Go_Bootloader 2 first sends the fixed jump frame through SimpleGoAddressProcess.
 			if (this.Target.Go_Bootloader == 2)
 			{
-				uint address = 4294967293u;
+				uint address = 0xFFFFFFFDu;
 				int num = this.SimpleGoAddressProcess(address);
 				if (num != 0)
 				{
@@ -2796,7 +2796,7 @@ namespace BootISP
 		/// <summary>
 		/// Sets the status register, then reads three status values back. The low byte of
 		/// status_register must match the first, its high byte must match the second ignoring bit 2
-		/// (mask 251), and the third must read 0.
+		/// (mask 0xFB), and the third must read 0.
 		/// </summary>
 		private int P133SetBPProtection(uint status_register)
 		{
@@ -2811,13 +2811,13 @@ namespace BootISP
 				return num;
 			}
 			byte[] array;
-			num = this.CheckStatueRegister(92274688u, out array);
+			num = this.CheckStatueRegister(0x05800000u, out array);
 			if (num != 0)
 			{
 				return num;
 			}
 			byte[] array2;
-			num = this.CheckStatueRegister(897581056u, out array2);
+			num = this.CheckStatueRegister(0x35800000u, out array2);
 			if (num != 0)
 			{
 				return num;
@@ -2831,12 +2831,12 @@ namespace BootISP
 			{
 				return -1;
 			}
-			if ((array2[0] & 251) != (num2 & 251))
+			if ((array2[0] & 0xFB) != (num2 & 0xFB))
 			{
 				return -1;
 			}
 			byte[] array3;
-			num = this.CheckStatueRegister(360710144u, out array3);
+			num = this.CheckStatueRegister(0x15800000u, out array3);
 			if (num != 0)
 			{
 				return num;
@@ -2872,7 +2872,7 @@ namespace BootISP
 			byte[] bytesLittleEnd = ByteHelper.GetBytesLittleEnd(status_register);
 			byte[] array = new byte[3];
 			bytesLittleEnd.Take(3).ToArray().CopyTo(array, 0);
-			num = this.WriteMemory(2919301121u, array, false);
+			num = this.WriteMemory(0xAE010001u, array, false);
 			if (num != 0)
 			{
 				return num;
@@ -2893,31 +2893,31 @@ namespace BootISP
 				return num;
 			}
 			byte[] bytes = new byte[2];
-			num = this.WriteMemory(2919301137u, bytes, false);
+			num = this.WriteMemory(0xAE010011u, bytes, false);
 			if (num != 0)
 			{
 				return num;
 			}
 			byte[] data;
-			if (this.ReadMemory(2919301125u, 2, out data) != 0)
+			if (this.ReadMemory(0xAE010005u, 2, out data) != 0)
 			{
 				return -1;
 			}
 			byte[] data2;
-			if (this.ReadMemory(2919301173u, 2, out data2) != 0)
+			if (this.ReadMemory(0xAE010035u, 2, out data2) != 0)
 			{
 				return -1;
 			}
 			uint num2 = BitConverter.ToUInt16(data, 0);
 			uint num3 = BitConverter.ToUInt16(data2, 0);
-			// The read-back status must have every bit of mask 139 clear, and the third value must
+			// The read-back status must have every bit of mask 0x8B clear, and the third value must
 			// be 0.
-			if ((num3 & 139u) != 0u)
+			if ((num3 & 0x8Bu) != 0u)
 			{
 				return -1;
 			}
 			byte[] array2;
-			if (this.ReadMemory(2919301141u, 2, out array2) != 0)
+			if (this.ReadMemory(0xAE010015u, 2, out array2) != 0)
 			{
 				return -1;
 			}
@@ -2955,28 +2955,28 @@ namespace BootISP
 		{
 			if (this.Target.Name == "SSC1671")
 			{
-				int num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(100663296u), false);
+				int num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x06000000u), false);
 				if (num != 0)
 				{
 					return num;
 				}
-				num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(100663297u), false);
+				num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x06000001u), false);
 				if (num != 0)
 				{
 					return num;
 				}
-				num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(92274688u), false);
+				num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x05800000u), false);
 				if (num != 0)
 				{
 					return num;
 				}
-				num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(92274689u), false);
+				num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x05800001u), false);
 				if (num != 0)
 				{
 					return num;
 				}
 				byte[] data;
-				if (this.ReadMemory(1074005152u, 4, out data) == 0)
+				if (this.ReadMemory(0x400404A0u, 4, out data) == 0)
 				{
 					uint num2 = BitConverter.ToUInt32(data, 0);
 					int num3;
@@ -3004,13 +3004,13 @@ namespace BootISP
 				if (this.Target.Name == "P136")
 				{
 					byte[] array = new byte[1];
-					int num = this.WriteMemory(2919301126u, array, false);
+					int num = this.WriteMemory(0xAE010006u, array, false);
 					if (num != 0)
 					{
 						return num;
 					}
 					byte[] data;
-					if (this.ReadMemory(2919301125u, 2, out data) == 0)
+					if (this.ReadMemory(0xAE010005u, 2, out data) == 0)
 					{
 						int num5 = BitConverter.ToUInt16(data, 0);
 						int num6;
@@ -3065,26 +3065,26 @@ namespace BootISP
 			if (writeType == 0)
 			{
 				value = register;
-				value2 = 16814080u;
-				value3 = 16814081u;
+				value2 = 0x01009000u;
+				value3 = 0x01009001u;
 			}
 			else
 			{
 				value = 0u;
-				value2 = 285245440u;
-				value3 = 285245441u;
+				value2 = 0x11008000u;
+				value3 = 0x11008001u;
 			}
-			num = this.WriteMemory(1074005160u, ByteHelper.GetBytesLittleEnd(value), false);
+			num = this.WriteMemory(0x400404A8u, ByteHelper.GetBytesLittleEnd(value), false);
 			if (num != 0)
 			{
 				return num;
 			}
-			num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(value2), false);
+			num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(value2), false);
 			if (num != 0)
 			{
 				return num;
 			}
-			num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(value3), false);
+			num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(value3), false);
 			if (num != 0)
 			{
 				return num;
@@ -3098,18 +3098,18 @@ namespace BootISP
 		private int CheckStatueRegister(uint checkdata, out byte[] result)
 		{
 			result = new byte[0];
-			int num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(checkdata), false);
+			int num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(checkdata), false);
 			if (num != 0)
 			{
 				return num;
 			}
-			num = this.WriteMemory(1074005136u, ByteHelper.GetBytesLittleEnd(checkdata + 1u), false);
+			num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(checkdata + 1u), false);
 			if (num != 0)
 			{
 				return num;
 			}
 			byte[] array;
-			if (this.ReadMemory(1074005152u, 4, out array) == 0)
+			if (this.ReadMemory(0x400404A0u, 4, out array) == 0)
 			{
 				uint value = BitConverter.ToUInt32(array, 0);
 				result = array;
@@ -3145,11 +3145,11 @@ namespace BootISP
 		private byte[] P133ReadBPValue()
 		{
 			byte[] array;
-			int num = this.CheckStatueRegister(92274688u, out array);
+			int num = this.CheckStatueRegister(0x05800000u, out array);
 			byte[] array2;
-			int num2 = this.CheckStatueRegister(897581056u, out array2);
+			int num2 = this.CheckStatueRegister(0x35800000u, out array2);
 			byte[] array3;
-			int num3 = this.CheckStatueRegister(360710144u, out array3);
+			int num3 = this.CheckStatueRegister(0x15800000u, out array3);
 			byte[] array4 = new byte[4];
 			byte[] result;
 			if (num == 0 && num2 == 0 && num3 == 0)
@@ -3169,17 +3169,17 @@ namespace BootISP
 		private byte[] P136ReadBPValue()
 		{
 			byte[] array;
-			if (this.ReadMemory(2919301125u, 2, out array) != 0)
+			if (this.ReadMemory(0xAE010005u, 2, out array) != 0)
 			{
 				return null;
 			}
 			byte[] array2;
-			if (this.ReadMemory(2919301173u, 2, out array2) != 0)
+			if (this.ReadMemory(0xAE010035u, 2, out array2) != 0)
 			{
 				return null;
 			}
 			byte[] array3;
-			if (this.ReadMemory(2919301141u, 2, out array3) != 0)
+			if (this.ReadMemory(0xAE010015u, 2, out array3) != 0)
 			{
 				return null;
 			}
