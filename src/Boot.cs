@@ -138,9 +138,9 @@ namespace BootISP
 		public Dictionary<Tuple<uint, int>, byte[]> hex_data = new Dictionary<Tuple<uint, int>, byte[]>();
 		Dictionary<Page, Tuple<uint, int>> tmp_page_address = new Dictionary<Page, Tuple<uint, int>>();
 		Dictionary<Page, Tuple<uint, int>> tmp_config_address = new Dictionary<Page, Tuple<uint, int>>();
-		ArrayList list = new ArrayList();
-		ArrayList addrs = new ArrayList();
-		ArrayList list2 = new ArrayList();
+		ArrayList flash_regions = new ArrayList();
+		ArrayList info_addresses = new ArrayList();
+		ArrayList flash_bytes = new ArrayList();
 		Dictionary<Page, Tuple<uint, int>> page_address = new Dictionary<Page, Tuple<uint, int>>();
 		public string HexString;
 		public byte[] BinFile;
@@ -177,8 +177,8 @@ namespace BootISP
 			long length = fs.Length;
 			byte[] bytes = new byte[length];
 			br.Read(bytes, 0, bytes.Length);
-			int num = 0;
-			int num2 = 0;
+			int copied_from = 0;
+			int copied = 0;
 			// A file longer than its region carries on into the region that comes next in key
 			// order, provided that region starts where the last one ended. Example: a region at
 			// 0x0000 of 0x400 bytes and a 0x500-byte file at 0 take 0x400 bytes here and 0x100 in
@@ -191,11 +191,11 @@ namespace BootISP
 				{
 					if (item.Item1 <= address && address < item.Item1 + item.Item2)
 					{
-						int num3 = (address + bytes.Length - num2) > (item.Item1 + item.Item2) ? (int)(item.Item2 - (address - item.Item1)) : (bytes.Length - num2);
-						Buffer.BlockCopy(bytes, num, tmp_hex_data[item], (int)(address - item.Item1), num3);
-						num2 += num3;
-						address = address + (uint)num3;
-						num = num2;
+						int count = (address + bytes.Length - copied) > (item.Item1 + item.Item2) ? (int)(item.Item2 - (address - item.Item1)) : (bytes.Length - copied);
+						Buffer.BlockCopy(bytes, copied_from, tmp_hex_data[item], (int)(address - item.Item1), count);
+						copied += count;
+						address = address + (uint)count;
+						copied_from = copied;
 					}
 				}
 				catch { }
@@ -258,8 +258,8 @@ namespace BootISP
                             {
                                 break;
                             }
-                            int num3 = (int)(address_four - item.Item1);
-                            tmp_hex_data[item][num3] = config_lang[i];
+                            int offset = (int)(address_four - item.Item1);
+                            tmp_hex_data[item][offset] = config_lang[i];
                         }
                         for (int i = 0; i < config_info.Length; i++)
                         {
@@ -269,8 +269,8 @@ namespace BootISP
                             {
                                 break;
                             }
-                            int num3 = (int)(new_config_address + i - item.Item1);
-                            tmp_hex_data[item][num3] = config_info[i];
+                            int offset = (int)(new_config_address + i - item.Item1);
+                            tmp_hex_data[item][offset] = config_info[i];
                         }
                     }
                 }
@@ -320,9 +320,9 @@ namespace BootISP
 			tmp_hex_data.Clear();
 			tmp_page_address.Clear();
 			tmp_config_address.Clear();
-			list.Clear();
-			addrs.Clear();
-			list2.Clear();
+			flash_regions.Clear();
+			info_addresses.Clear();
+			flash_bytes.Clear();
 			hex_data.Clear();
 			page_address.Clear();
 			int i = 0;
@@ -331,7 +331,7 @@ namespace BootISP
 			foreach (var item in Target.Infos)
 			{
 				UInt32 addr_our = item.Address;
-				addrs.Add(addr_our);
+				info_addresses.Add(addr_our);
 			}
 			foreach (var item in Target.Flashs)
 			{
@@ -358,7 +358,7 @@ namespace BootISP
 				tmp_config_address.Add(item, tmp);
 			}
 
-			int num2 = 0;
+			int base_address = 0;
 			for (i = 1; i < hex_line.Length; i++)
 			{
 				bool end = false;
@@ -371,11 +371,11 @@ namespace BootISP
 				{
 					line = line.Substring(0, line.Length - 1);
 				}
-				int num3 = int.Parse(line.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);// 检查hex格式非法
+				int byte_count = int.Parse(line.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);// 检查hex格式非法
 				// A record is the count, two address bytes, the type, count data bytes and a
 				// checksum: count + 5 bytes, or (count + 5) * 2 hex digits. A 16-byte record must
 				// be exactly 42 characters once the line ending is stripped.
-				if (line.Length != (4 + num3 + 1) * 2)
+				if (line.Length != (4 + byte_count + 1) * 2)
 				{
                     MessageBox.Show(string.Format("第{0}行格式不正确", i));
                     MainWindow.Instance.SetActionLabel("Hex数据未载入");
@@ -384,7 +384,7 @@ namespace BootISP
 
 				// 计算Hex文件每行的校验和
 				byte checksum = ChecksumHelper.Checksum(line.Substring(0, line.Length - 2));
-				byte checksum2 = System.Convert.ToByte(line.Substring((num3 + 4) * 2, 2), 16);
+				byte checksum2 = System.Convert.ToByte(line.Substring((byte_count + 4) * 2, 2), 16);
 				// The sum of all record bytes, including the checksum, must be 0 modulo 256.
 				if ((byte)(checksum + checksum2) != 0)
 				{
@@ -398,14 +398,14 @@ namespace BootISP
 				{
 					case "00":
 						{
-							int num4 = System.Convert.ToInt32(line.Substring(2, 4), 16);
-							int num5 = 0;
-							while (num5 < num3)
+							int record_offset = System.Convert.ToInt32(line.Substring(2, 4), 16);
+							int byte_index = 0;
+							while (byte_index < byte_count)
 							{
                                 // Address = current base + record offset + byte index. It is not
                                 // masked, so a record near offset 0xFFFF runs on past it rather
                                 // than wrapping.
-                                UInt32 real_address = (uint)(num2 + num4 + num5);
+                                UInt32 real_address = (uint)(base_address + record_offset + byte_index);
                                 Tuple<uint, int> item2 = FindAddress(real_address, tmp_hex_data.Keys);
                                 if (item2 == null)
                                 {
@@ -413,7 +413,7 @@ namespace BootISP
                                     // region are dropped silently.
                                     if (Target.IgnoreHex)
                                     {
-                                        num5++;
+                                        byte_index++;
                                         continue;
                                     }
                                     // Otherwise only addresses strictly above ConfAddress and
@@ -421,7 +421,7 @@ namespace BootISP
                                     // regions. Any other stray byte aborts the load.
                                     if (CurrentChip!=null && real_address < CurrentChip.ConfAddress + (UInt32)(CurrentChip.configreallen * 2) && real_address > CurrentChip.ConfAddress)
                                     {
-                                        num5++;
+                                        byte_index++;
                                         continue;
                                     }
                                     else
@@ -435,15 +435,15 @@ namespace BootISP
                                     }
                                 }
                                 int index = (int)(real_address - item2.Item1);
-                                tmp_hex_data[item2][index] = System.Convert.ToByte(line.Substring((4 + num5) * 2, 2), 16);
-                                if (addrs.Count > 0)
+                                tmp_hex_data[item2][index] = System.Convert.ToByte(line.Substring((4 + byte_index) * 2, 2), 16);
+                                if (info_addresses.Count > 0)
                                 {
                                     // Only bytes below the first Info region's address are copied
                                     // into hex_data. With no Info regions this step is skipped.
-                                    if (real_address < System.Convert.ToUInt32(addrs[0]))//非配置的存入hex_data
-                                        hex_data[item2][index] = System.Convert.ToByte(line.Substring((4 + num5) * 2, 2), 16);
+                                    if (real_address < System.Convert.ToUInt32(info_addresses[0]))//非配置的存入hex_data
+                                        hex_data[item2][index] = System.Convert.ToByte(line.Substring((4 + byte_index) * 2, 2), 16);
                                 }
-                                num5++;
+                                byte_index++;
 							}
 							break;
 						}
@@ -456,14 +456,14 @@ namespace BootISP
 						{
 							// Extended linear address: the 16-bit value becomes the upper half of
 							// later addresses, e.g. 0x0800 gives base 0x08000000.
-							num2 = System.Convert.ToInt32(line.Substring(8, 4), 16) << 16;
+							base_address = System.Convert.ToInt32(line.Substring(8, 4), 16) << 16;
 							break;
 						}
 					case "02":
 						{
 							// Extended segment address: the value is shifted left by 4, e.g.
 							// 0x1000 gives base 0x10000.
-							num2 = System.Convert.ToInt32(line.Substring(8, 4), 16) << 4;
+							base_address = System.Convert.ToInt32(line.Substring(8, 4), 16) << 4;
 							break;
 						}
 				}
@@ -477,26 +477,26 @@ namespace BootISP
 			//校验和
 			foreach (var item in hex_data.Keys)
 			{
-				list.Add(hex_data[item]);
+				flash_regions.Add(hex_data[item]);
 			}
-			foreach (byte[] per_app in list)
+			foreach (byte[] per_app in flash_regions)
 			{
 				for (int j = 0; j < per_app.Length; j++)
 				{
-					this.list2.Add(per_app[j]);
+					this.flash_bytes.Add(per_app[j]);
 				}
 			}
-			int length = list2.Count;
+			int length = flash_bytes.Count;
 			hexdata = new byte[length];
-			int num6 = 0;
-			foreach (byte fbuff in list2)
+			int position = 0;
+			foreach (byte fbuff in flash_bytes)
 			{
-				hexdata[num6] = fbuff;
-				num6++;
+				hexdata[position] = fbuff;
+				position++;
 			}
 
-			CheckInfo.ProgramChecksum = CheckCode.GetChecksum(hexdata.Take(length).ToArray(), 0, 0xFFFF);
-			CheckInfo.ProgramCRC = CheckCode.GetCRC16(hexdata.Take(length).ToArray(), 0);
+			CheckInfo.ProgramChecksum = CheckCode.GetChecksum(hexdata, 0, 0xFFFF);
+			CheckInfo.ProgramCRC = CheckCode.GetCRC16(hexdata, 0);
 
 
 			foreach (var item in tmp_page_address)
@@ -574,8 +574,8 @@ namespace BootISP
 							{
 								break;
 							}
-							int num3 = (int)(address_four - item.Item1);
-							tmp_hex_data[item][num3] = config_lang[i2];
+							int offset = (int)(address_four - item.Item1);
+							tmp_hex_data[item][offset] = config_lang[i2];
 						}
 						// Infos[1] is indexed only when bytes remain after the first part. The
 						// write offset is taken from InfoAddress, not from Infos[1].Address.
@@ -587,8 +587,8 @@ namespace BootISP
 							{
 								break;
 							}
-							int num3 = (int)(new_config_address + i2 - item.Item1);
-							tmp_hex_data[item][num3] = config_info[i2];
+							int offset = (int)(new_config_address + i2 - item.Item1);
+							tmp_hex_data[item][offset] = config_info[i2];
 						}
 						foreach (var item in tmp_config_address)
 						{
