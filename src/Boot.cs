@@ -54,7 +54,7 @@ namespace BootISP
 			get;
 			set;
 		}
-        public int pages
+        public int DataFlashPage
         {
             get;
             set;
@@ -893,7 +893,7 @@ namespace BootISP
 							MainWindow.Instance.SetRunningState(false);
 							break;
 						case ActionType.EraseDataFlash:
-							EraseDataFlash(this.pages);
+							EraseDataFlash(this.DataFlashPage);
 							action = ActionType.None;
 							MainWindow.Instance.SetRunningState(false);
 							break;
@@ -2649,9 +2649,9 @@ namespace BootISP
 			}
 			return 0;
 		}
-		public int EraseDataFlash(int pages)
+		public int EraseDataFlash(int page)
 		{
-			MainWindow.Instance.SetActionLabel(string.Format("擦除第{0}页DataFlash...", pages));
+			MainWindow.Instance.SetActionLabel(string.Format("擦除第{0}页DataFlash...", page));
 			byte[] array = GeneratCommand(Target.Commands[BootCommandDefine.EraseDataFlash]);   //发送指定命令 
 			if (!comm_object.SendBytes(array))
 			{
@@ -2669,7 +2669,7 @@ namespace BootISP
 			array = new byte[4];
 			Array.Copy(ByteHelper.GetBytesBigEndian(0), 0, array, 0, 2);
 	
-			Array.Copy(ByteHelper.GetBytesBigEndian((short)pages), 0, array, 2, 2); //byte2-byte3代表页数
+			Array.Copy(ByteHelper.GetBytesBigEndian((short)page), 0, array, 2, 2); //byte2-byte3代表页数
 			byte b = ChecksumHelper.XOR(array); //获取校验和
 			array = ByteHelper.Combine(array, b);
 			if (!comm_object.SendBytes(array))

@@ -76,10 +76,10 @@ namespace BootISP
                 if (address >= page.Item1 && address < ((long)page.Item1 + page.Item2))
                 {
                     hex = PageData[page];
-                    // Both this.page and boot_object.pages get the page's ordinal in the
+                    // Both this.page and boot_object.DataFlashPage get the page's ordinal in the
                     // dictionary's key order.
                     this.page = i;
-                    boot_object.pages = i;
+                    boot_object.DataFlashPage = i;
                     pagesize = page.Item2;
                     break;
                 }
