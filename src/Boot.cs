@@ -939,11 +939,11 @@ namespace BootISP
 		// 擦除芯片
 		private int EraseProcess()
 		{
-			List<int> list = new List<int>();
-			List<Page> list2 = new List<Page>();
-			int num = -1;
+			List<int> page_list = new List<int>();
+			List<Page> info_pages = new List<Page>();
+			int result = -1;
 			// Lifts BP protection first when Info pages are to be updated on external flash. Any
-			// target name other than the two handled leaves num at -1, and the erase stops here.
+			// target name other than the two handled leaves result at -1, and the erase stops here.
 			if (this.UpdateInformation)
 			{
 				if (this.Target.ExternalFlash == 1)
@@ -951,16 +951,16 @@ namespace BootISP
 					MainWindow.Instance.SetActionLabel("解除BP保护");
 					if (this.Target.Name == "SSC1671")
 					{
-						num = this.P133SetBPProtection(512u);
+						result = this.P133SetBPProtection(512u);
 					}
 					else
 					{
 						if (this.Target.Name == "P136")
 						{
-							num = this.P136SetBPProtection(2u);
+							result = this.P136SetBPProtection(2u);
 						}
 					}
-					if (num != 0)
+					if (result != 0)
 					{
 						MainWindow.Instance.SetActionLabel("解除BP保护失败");
 						return -1;
@@ -971,42 +971,42 @@ namespace BootISP
 			{
 				case EraseType.EraseAll:
 					MainWindow.Instance.SetActionLabel("全擦除...");
-					num = this.EraseBank(-1);
+					result = this.EraseBank(-1);
 					// A failed bank erase ends here and is reported below.
-					if (num == 0 && this.UpdateInformation)
+					if (result == 0 && this.UpdateInformation)
 					{
-						list = new List<int>();
-						list.Add(0);
-						list2 = new List<Page>();
-						list2.AddRange(this.Target.Infos);
+						page_list = new List<int>();
+						page_list.Add(0);
+						info_pages = new List<Page>();
+						info_pages.AddRange(this.Target.Infos);
 						// With Erase_All, both protection pages are kept out of the page erase.
 						// Without it, only CPROP is left out, or RDP when there is no CPROP page.
 						if (this.Target.Erase_All)
 						{
 							if (this.Target.CPROPPage != null)
 							{
-								list2.Remove(this.Target.CPROPPage);
+								info_pages.Remove(this.Target.CPROPPage);
 							}
 							if (this.Target.RDPPage != null)
 							{
-								list2.Remove(this.Target.RDPPage);
+								info_pages.Remove(this.Target.RDPPage);
 							}
 						}
 						else
 						{
 							if (this.Target.CPROPPage != null)
 							{
-								list2.Remove(this.Target.CPROPPage);
+								info_pages.Remove(this.Target.CPROPPage);
 							}
 							else
 							{
 								if (this.Target.RDPPage != null)
 								{
-									list2.Remove(this.Target.RDPPage);
+									info_pages.Remove(this.Target.RDPPage);
 								}
 							}
 						}
-						foreach (Page current in list2)
+						foreach (Page page in info_pages)
 						{
 							if (this.action == ActionType.None)
 							{
@@ -1014,24 +1014,24 @@ namespace BootISP
 								return 1;
 							}
 							// Pages with a negative Index have no erase number and are skipped.
-							if (current.Index < 0)
+							if (page.Index < 0)
 							{
 								continue;
 							}
-							list[0] = current.Index;
-							num = this.ErasePage(list);
-							if (num != 0)
+							page_list[0] = page.Index;
+							result = this.ErasePage(page_list);
+							if (result != 0)
 							{
-								MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current.Name));
-								return num;
+								MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", page.Name));
+								return result;
 							}
 						}
 						// After the Info pages are erased, the target is reset and start bytes are
 						// repeated until it answers, Stop is pressed or Timeout ms pass.
-						num = this.Reset();
-						if (num != 0)
+						result = this.Reset();
+						if (result != 0)
 						{
-							return num;
+							return result;
 						}
 						DateTime now = DateTime.Now;
 						while (this.ContinualStartProcess() != 0)
@@ -1052,18 +1052,18 @@ namespace BootISP
 					break;
 				case EraseType.EraseBlock:
 					MainWindow.Instance.SetActionLabel("块擦除...");
-					foreach (Bank current2 in this.Target.Banks)
+					foreach (Bank bank in this.Target.Banks)
 					{
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
 							return 1;
 						}
-						num = this.EraseBank(current2.Index);
-						if (num != 0)
+						result = this.EraseBank(bank.Index);
+						if (result != 0)
 						{
-							MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current2.Name));
-							return num;
+							MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", bank.Name));
+							return result;
 						}
 					}
 					break;
@@ -1074,52 +1074,52 @@ namespace BootISP
 					// left out.
 					if (this.Target.ERASE_SECOND)
 					{
-						num = this.EraseBank(0);
+						result = this.EraseBank(0);
 						// A failed bank erase ends here and is reported below.
-						if (num != 0)
+						if (result != 0)
 						{
 							break;
 						}
-						list = new List<int>();
-						list.Add(0);
-						list2 = new List<Page>();
-						list2.AddRange(this.Target.Infos);
-						list2.Remove(this.Target.CPROPPage);
-						list2.Remove(this.Target.RDPPage);
+						page_list = new List<int>();
+						page_list.Add(0);
+						info_pages = new List<Page>();
+						info_pages.AddRange(this.Target.Infos);
+						info_pages.Remove(this.Target.CPROPPage);
+						info_pages.Remove(this.Target.RDPPage);
 					}
 					else
 					{
-						list = new List<int>();
-						list.Add(0);
-						list2 = new List<Page>();
-						list2.AddRange(this.Target.Infos);
-						list2.Remove(this.Target.CPROPPage);
-						list2.Remove(this.Target.RDPPage);
-						list2.Insert(0, this.Target.RDPPage);
+						page_list = new List<int>();
+						page_list.Add(0);
+						info_pages = new List<Page>();
+						info_pages.AddRange(this.Target.Infos);
+						info_pages.Remove(this.Target.CPROPPage);
+						info_pages.Remove(this.Target.RDPPage);
+						info_pages.Insert(0, this.Target.RDPPage);
 					}
-					foreach (Page current in list2)
+					foreach (Page page in info_pages)
 					{
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
 							return 1;
 						}
-						if (current.Index < 0)
+						if (page.Index < 0)
 						{
 							continue;
 						}
-						list[0] = current.Index;
-						num = this.ErasePage(list);
-						if (num != 0)
+						page_list[0] = page.Index;
+						result = this.ErasePage(page_list);
+						if (result != 0)
 						{
-							MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current.Name));
-							return num;
+							MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", page.Name));
+							return result;
 						}
 					}
-					num = this.Reset();
-					if (num != 0)
+					result = this.Reset();
+					if (result != 0)
 					{
-						return num;
+						return result;
 					}
 					DateTime now2 = DateTime.Now;
 					while (this.ContinualStartProcess() != 0)
@@ -1138,29 +1138,29 @@ namespace BootISP
 					}
 					// Flash pages are erased one at a time after the resync, skipping those with
 					// no loaded data.
-					foreach (Page current in this.Target.Flashs)
+					foreach (Page page in this.Target.Flashs)
 					{
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
 							return 1;
 						}
-						if (current.Index < 0)
+						if (page.Index < 0)
 						{
 							continue;
 						}
-						if (current.IsEmpty())
+						if (page.IsEmpty())
 						{
-							num = 0;
+							result = 0;
 						}
 						else
 						{
-							list[0] = current.Index;
-							num = this.ErasePage(list);
-							if (num != 0)
+							page_list[0] = page.Index;
+							result = this.ErasePage(page_list);
+							if (result != 0)
 							{
-								MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current.Name));
-								return num;
+								MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", page.Name));
+								return result;
 							}
 						}
 					}
@@ -1169,67 +1169,67 @@ namespace BootISP
 				// Page erase touches only pages holding loaded data, so the rest of flash is kept.
 				default:
 					MainWindow.Instance.SetActionLabel("页擦除...");
-					list = new List<int>();
-					list.Add(0);
-					foreach (Page current in this.Target.Flashs)
+					page_list = new List<int>();
+					page_list.Add(0);
+					foreach (Page page in this.Target.Flashs)
 					{
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
 							return 1;
 						}
-						if (current.Index < 0)
+						if (page.Index < 0)
 						{
 							continue;
 						}
-						if (current.IsEmpty())
+						if (page.IsEmpty())
 						{
-							num = 0;
+							result = 0;
 						}
 						else
 						{
-							list[0] = current.Index;
-							num = this.ErasePage(list);
-							if (num != 0)
+							page_list[0] = page.Index;
+							result = this.ErasePage(page_list);
+							if (result != 0)
 							{
-								MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current.Name));
-								return num;
+								MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", page.Name));
+								return result;
 							}
 						}
 					}
 					if (this.UpdateInformation)
 					{
-						foreach (Page current2 in Target.Infos)
+						foreach (Page info in Target.Infos)
 						{
 							if (this.action == ActionType.None)
 							{
 								MainWindow.Instance.SetActionLabel("停止");
 								return 1;
 							}
-							if (current2.Index < 0)
+							if (info.Index < 0)
 							{
 								continue;
 							}
-							if (current2.IsEmpty())
+							if (info.IsEmpty())
 							{
-								num = 0;
+								result = 0;
 							}
 							else
 							{
-								list[0] = current2.Index;
-								num = this.ErasePage(list);
-								if (num != 0)
+								page_list[0] = info.Index;
+								result = this.ErasePage(page_list);
+								if (result != 0)
 								{
-									MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", current2.Name));
-									return num;
+									MainWindow.Instance.SetActionLabel(string.Format("{0}擦除失败", info.Name));
+									return result;
 								}
 							}
 						}
 					}
 					break;
 			}
-			// With EraseAll and no Info update, num is the bank-erase result.
-			if (num == 0)
+			// With EraseAll and no Info update, result is the bank-erase result.
+			if (result == 0)
 			{
 				MainWindow.Instance.SetActionLabel("擦除成功");
 			}
@@ -1237,7 +1237,7 @@ namespace BootISP
 			{
 				MainWindow.Instance.SetActionLabel("擦除失败");
 			}
-			return num;
+			return result;
 		}
 		/// <summary>
 		/// SoftwareReset 1 jumps to 0xFFFFFFFF, 2 writes the product's Reset address/value pairs in
