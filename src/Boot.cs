@@ -1247,37 +1247,37 @@ namespace BootISP
 		{
 			if (this.Target.SoftwareReset == 1)
 			{
-				int num = this.GoAddress(0xFFFFFFFFu);
-				if (num != 0)
+				int result = this.GoAddress(0xFFFFFFFFu);
+				if (result != 0)
 				{
 					MainWindow.Instance.SetActionLabel("Go 0xFFFFFFFF失败");
-					return num;
+					return result;
 				}
 			}
 			else
 			{
 				if (this.Target.SoftwareReset == 2)
 				{
-					int num = 0;
-					foreach (KeyValuePair<uint, uint> current in this.Target.Reset)
+					int written = 0;
+					foreach (KeyValuePair<uint, uint> pair in this.Target.Reset)
 					{
-						int num2;
-						uint key = current.Key;
-						uint value = current.Value;
+						int result;
+						uint key = pair.Key;
+						uint value = pair.Value;
 						// Only the first pair waits for the final ACK; later writes skip it.
-						if (num < 1)
+						if (written < 1)
 						{
-							num2 = this.WriteMemory(key, ByteHelper.GetBytesLittleEnd(value), false);
+							result = this.WriteMemory(key, ByteHelper.GetBytesLittleEnd(value), false);
 						}
 						else
 						{
-							num2 = this.WriteMemory(key, ByteHelper.GetBytesLittleEnd(value), true);
+							result = this.WriteMemory(key, ByteHelper.GetBytesLittleEnd(value), true);
 						}
-						num++;
-						if (num2 != 0)
+						written++;
+						if (result != 0)
 						{
 							MainWindow.Instance.SetActionLabel(string.Format("{0}地址写入失败", Convert.ToString((long)key, 16)));
-							return num2;
+							return result;
 						}
 					}
 				}
@@ -1285,17 +1285,17 @@ namespace BootISP
 				{
 					if (this.Target.SoftwareReset == 3)
 					{
-						int num = this.WriteMemory(0x40080000u, ByteHelper.GetBytesLittleEnd(0x55AA6996u), false);
-						if (num != 0)
+						int result = this.WriteMemory(0x40080000u, ByteHelper.GetBytesLittleEnd(0x55AA6996u), false);
+						if (result != 0)
 						{
 							MainWindow.Instance.SetActionLabel("0x40080000地址写入失败");
-							return num;
+							return result;
 						}
-						num = this.WriteMemory(0x40080824u, ByteHelper.GetBytesLittleEnd(1u), true);
-						if (num != 0)
+						result = this.WriteMemory(0x40080824u, ByteHelper.GetBytesLittleEnd(1u), true);
+						if (result != 0)
 						{
 							MainWindow.Instance.SetActionLabel("0x40080824地址写入失败");
-							return num;
+							return result;
 						}
 					}
 				}
@@ -1306,68 +1306,68 @@ namespace BootISP
 		private int CheckEmptyProcess()
 		{
 			MainWindow.Instance.SetActionLabel("查空...");
-			int num = -1;
-			List<Page> list = new List<Page>();
-			list.AddRange(this.Target.Flashs);
+			int result = -1;
+			List<Page> pages = new List<Page>();
+			pages.AddRange(this.Target.Flashs);
 			if (this.UpdateInformation)
 			{
-				list.AddRange(this.Target.Infos);
+				pages.AddRange(this.Target.Infos);
 			}
-			uint num2 = 0u;
-			int num3 = 0;
+			uint run_start = 0u;
+			int run_length = 0;
 			// Pages that follow on without a gap are merged, so one CheckEmpty covers the whole
 			// run; e.g. 0x0000+0x200 and 0x0200+0x200 become one check of 0x400 bytes from 0. The
 			// starting values of 0 and 0 let a first page at address 0 join the empty run.
-			foreach (Page current in list)
+			foreach (Page page in pages)
 			{
 				if (this.action == ActionType.None)
 				{
 					MainWindow.Instance.SetActionLabel("停止");
 					return 1;
 				}
-				if (num2 + (uint)num3 == current.Address)
+				if (run_start + (uint)run_length == page.Address)
 				{
-					num3 += current.Size;
+					run_length += page.Size;
 				}
 				else
 				{
-					if (num3 > 0)
+					if (run_length > 0)
 					{
-						bool flag;
-						num = this.CheckEmpty(num2, num3, out flag);
-						if (num != 0)
+						bool is_empty;
+						result = this.CheckEmpty(run_start, run_length, out is_empty);
+						if (result != 0)
 						{
 							MainWindow.Instance.SetActionLabel("查空失败");
-							return num;
+							return result;
 						}
-						if (!flag)
+						if (!is_empty)
 						{
-							MainWindow.Instance.SetActionLabel(string.Format("地址0x{0}~0x{1}非空", Utils.ConvertToString(num2, 16, true), Utils.ConvertToString((uint)(num2 + num3 - 1), 16, true)));
-							return num;
+							MainWindow.Instance.SetActionLabel(string.Format("地址0x{0}~0x{1}非空", Utils.ConvertToString(run_start, 16, true), Utils.ConvertToString((uint)(run_start + run_length - 1), 16, true)));
+							return result;
 						}
 					}
-					num2 = current.Address;
-					num3 = current.Size;
+					run_start = page.Address;
+					run_length = page.Size;
 				}
 			}
 			// The last run is checked only after the loop.
-			if (num3 > 0)
+			if (run_length > 0)
 			{
-				bool flag;
-				num = this.CheckEmpty(num2, num3, out flag);
-				if (num != 0)
+				bool is_empty;
+				result = this.CheckEmpty(run_start, run_length, out is_empty);
+				if (result != 0)
 				{
 					MainWindow.Instance.SetActionLabel("查空失败");
-					return num;
+					return result;
 				}
-				if (!flag)
+				if (!is_empty)
 				{
-					MainWindow.Instance.SetActionLabel(string.Format("地址0x{0}~0x{1}非空", Utils.ConvertToString(num2, 16, true), Utils.ConvertToString((uint)(num2 + num3 - 1), 16, true)));
-					return num;
+					MainWindow.Instance.SetActionLabel(string.Format("地址0x{0}~0x{1}非空", Utils.ConvertToString(run_start, 16, true), Utils.ConvertToString((uint)(run_start + run_length - 1), 16, true)));
+					return result;
 				}
 			}
-			// With no pages, num stays -1 and the check is reported as failed.
-			if (num == 0)
+			// With no pages, result stays -1 and the check is reported as failed.
+			if (result == 0)
 			{
 				MainWindow.Instance.SetActionLabel("查空成功");
 			}
@@ -1375,14 +1375,14 @@ namespace BootISP
 			{
 				MainWindow.Instance.SetActionLabel("查空失败");
 			}
-			return num;
+			return result;
 		}
 		// 烧录，向flash或ram指定地址写入数据
 		private int ProgramProcess()
 		{
 			MainWindow.Instance.SetActionLabel("烧录...");
-			int num = -1;
-			foreach (Page current in this.Target.Flashs)
+			int result = -1;
+			foreach (Page page in this.Target.Flashs)
 			{
 				if (this.action == ActionType.None)
 				{
@@ -1390,17 +1390,17 @@ namespace BootISP
 					return 1;
 				}
 				// Pages that report IsEmpty are skipped and stay as erased.
-				if (current.IsEmpty())
+				if (page.IsEmpty())
 				{
-					num = 0;
+					result = 0;
 				}
 				else
 				{
-					num = this.ProgramByPacket(current.Address, current.Data);
-					if (num != 0)
+					result = this.ProgramByPacket(page.Address, page.Data);
+					if (result != 0)
 					{
-						MainWindow.Instance.SetActionLabel(string.Format("{0}烧录失败", current.Name));
-						return num;
+						MainWindow.Instance.SetActionLabel(string.Format("{0}烧录失败", page.Name));
+						return result;
 					}
 				}
 			}
@@ -1410,24 +1410,24 @@ namespace BootISP
 			{
 				if (this.EraseType == EraseType.EraseAll)
 				{
-					foreach (Page current in Target.Infos)
+					foreach (Page page in Target.Infos)
 					{
 						if (this.action == ActionType.None)
 						{
 							MainWindow.Instance.SetActionLabel("停止");
 							return 1;
 						}
-						if (current.IsEmpty())
+						if (page.IsEmpty())
 						{
-							num = 0;
+							result = 0;
 						}
 						else
 						{
-							num = this.ProgramByPacket(current.Address, current.Data);
-							if (num != 0)
+							result = this.ProgramByPacket(page.Address, page.Data);
+							if (result != 0)
 							{
-								MainWindow.Instance.SetActionLabel(string.Format("{0}烧录失败", current.Name));
-								return num;
+								MainWindow.Instance.SetActionLabel(string.Format("{0}烧录失败", page.Name));
+								return result;
 							}
 						}
 					}
@@ -1447,15 +1447,15 @@ namespace BootISP
 							}
 							if (page.IsEmpty())
 							{
-								num = 0;
+								result = 0;
 							}
 							else
 							{
-								num = this.ProgramByPacket(page.Address, page.Data);
-								if (num != 0)
+								result = this.ProgramByPacket(page.Address, page.Data);
+								if (result != 0)
 								{
 									MainWindow.Instance.SetActionLabel(string.Format("{0}烧录失败", page.Name));
-									return num;
+									return result;
 								}
 							}
 						}
@@ -1470,8 +1470,8 @@ namespace BootISP
 				UInt32 value = System.BitConverter.ToUInt16(arr, 0);
 				if (Target.ExternalFlash == 1)
 				{
-					num = SetBPProtectionProcess(value);
-					if (num != 0)
+					result = SetBPProtectionProcess(value);
+					if (result != 0)
 					{
 						MainWindow.Instance.SetActionLabel("配置BP保护失败");
 						return -1;
@@ -1479,7 +1479,7 @@ namespace BootISP
 				}
 			}
 
-			if (num == 0)
+			if (result == 0)
 			{
 				MainWindow.Instance.SetActionLabel("烧录成功");
 			}
@@ -1487,7 +1487,7 @@ namespace BootISP
 			{
 				MainWindow.Instance.SetActionLabel("烧录失败");
 			}
-			return num;
+			return result;
 		}
 		/// <summary>
 		/// Splits data into PacketSize chunks, each written at address plus the chunk index times
