@@ -1496,54 +1496,54 @@ namespace BootISP
 		/// </summary>
 		private int ProgramByPacket(uint address, byte[] data)
 		{
-			int num = 0;
-			int num2 = -1;
-			int num3 = data.Length;
-			while (num3 > 0)
+			int packet = 0;
+			int result = -1;
+			int remaining = data.Length;
+			while (remaining > 0)
 			{
-				int num4 = (Target.PacketSize < num3) ? Target.PacketSize : num3;
+				int chunk_length = (Target.PacketSize < remaining) ? Target.PacketSize : remaining;
 				// The shared buffer is reallocated whenever the chunk length changes, because
 				// WriteMemory sends the whole array.
-				if (this.packet_buffer.Length != num4)
+				if (this.packet_buffer.Length != chunk_length)
 				{
-					this.packet_buffer = new byte[num4];
+					this.packet_buffer = new byte[chunk_length];
 				}
-				Array.Copy(data, num * Target.PacketSize, this.packet_buffer, 0, num4);
-				num2 = this.WriteMemory(address + (uint)(num++ * Target.PacketSize), this.packet_buffer, false);
-				if (num2 != 0)
+				Array.Copy(data, packet * Target.PacketSize, this.packet_buffer, 0, chunk_length);
+				result = this.WriteMemory(address + (uint)(packet++ * Target.PacketSize), this.packet_buffer, false);
+				if (result != 0)
 				{
-					return num2;
+					return result;
 				}
-				num3 = data.Length - num * Target.PacketSize;
+				remaining = data.Length - packet * Target.PacketSize;
 			}
-			return num2;
+			return result;
 		}
 
         //***************DataFlash写入函数**************
         public int ProgramDataFlashProcess(uint address, byte[] data)
         {
             MainWindow.Instance.SetActionLabel(String.Format("往地址0x{0}写入一页数据...", Convert.ToString(address, 16)));
-            int num = 0;
-            int num2 = -1;
-            int num3 = data.Length;
-            while (num3 > 0)
+            int packet = 0;
+            int result = -1;
+            int remaining = data.Length;
+            while (remaining > 0)
             {
-                int num4 = (Target.PacketSize < num3) ? Target.PacketSize : num3;
-                if (this.packet_buffer.Length != num4)
+                int chunk_length = (Target.PacketSize < remaining) ? Target.PacketSize : remaining;
+                if (this.packet_buffer.Length != chunk_length)
                 {
-                    this.packet_buffer = new byte[num4];
+                    this.packet_buffer = new byte[chunk_length];
                 }
-                Array.Copy(data, num * Target.PacketSize, this.packet_buffer, 0, num4);
-                num2 = this.WriteDataFlash(address + (uint)(num++ * Target.PacketSize), this.packet_buffer, false);
-                if (num2 != 0)
+                Array.Copy(data, packet * Target.PacketSize, this.packet_buffer, 0, chunk_length);
+                result = this.WriteDataFlash(address + (uint)(packet++ * Target.PacketSize), this.packet_buffer, false);
+                if (result != 0)
                 {
                     MainWindow.Instance.SetActionLabel("写入失败");
-                    return num2;
+                    return result;
                 }
-                num3 = data.Length - num * Target.PacketSize;
+                remaining = data.Length - packet * Target.PacketSize;
             }
             MainWindow.Instance.SetActionLabel("写入成功");
-            return num2;
+            return result;
         }
 
         //***************DataFlash读出函数**************
