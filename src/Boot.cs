@@ -1580,7 +1580,7 @@ namespace BootISP
 		// 获取flash或ram指定地址到指定长度的校验值并对比
 		private int VerifyProcess()
 		{
-			int num = -1;
+			int result = -1;
 			switch (this.VerifyType)
 			{
 				case VerifyType.VerifyAll:
@@ -1588,22 +1588,22 @@ namespace BootISP
 					if (this.Target.Banks == null)
 					{
 						MainWindow.Instance.SetActionLabel("无Bank信息");
-						return num;
+						return result;
 					}
 					// In a full verify, Info pages are compared page by page before any bank.
 					if (this.UpdateInformation)
 					{
-						foreach (Page current in this.Target.Infos)
+						foreach (Page page in this.Target.Infos)
 						{
 							if (this.action == ActionType.None)
 							{
 								MainWindow.Instance.SetActionLabel("停止");
 								return 1;
 							}
-							num = this.VerifyPage(current);
-							if (num != 0)
+							result = this.VerifyPage(page);
+							if (result != 0)
 							{
-								return num;
+								return result;
 							}
 						}
 					}
@@ -1614,33 +1614,33 @@ namespace BootISP
 							MainWindow.Instance.SetActionLabel("停止");
 							return 1;
 						}
-						// With READ, every Flash page is read back once for each bank in the list.
+						// With READ, every Flash page is read back once for each bank in the info_pages.
 						if (this.Target.CheckType == ChecksumHelper.ChecksumType.READ)
 						{
-							foreach (Page current in this.Target.Flashs)
+							foreach (Page page in this.Target.Flashs)
 							{
 								if (this.action == ActionType.None)
 								{
 									MainWindow.Instance.SetActionLabel("停止");
 									return 1;
 								}
-								num = VerifyPage(current);
-								if (num != 0)
+								result = VerifyPage(page);
+								if (result != 0)
 								{
-									return num;
+									return result;
 								}
 							}
 						}
 						else
 						{
-							num = VerifyBank(bank);
-							if (num != 0)
+							result = VerifyBank(bank);
+							if (result != 0)
 							{
-								return num;
+								return result;
 							}
 						}
 					}
-					if (num == 0)
+					if (result == 0)
 					{
 						MainWindow.Instance.SetActionLabel("全校验成功");
 					}
@@ -1648,36 +1648,36 @@ namespace BootISP
 					{
 						MainWindow.Instance.SetActionLabel("全校验失败");
 					}
-					return num;
+					return result;
 				case VerifyType.VerifyPage:
 					{
 						MainWindow.Instance.SetActionLabel("页校验...");
-						foreach (Page current in this.Target.Flashs)
+						foreach (Page page in this.Target.Flashs)
 						{
 							if (this.action == ActionType.None)
 							{
 								MainWindow.Instance.SetActionLabel("停止");
 								return 1;
 							}
-							if (current.IsEmpty())
+							if (page.IsEmpty())
 							{
-								num = 0;
+								result = 0;
 							}
 							else
 							{
-								num = VerifyPage(current);
-								if (num != 0)
+								result = VerifyPage(page);
+								if (result != 0)
 								{
-									return num;
+									return result;
 								}
 							}
 						}
 						// In a page verify, Info pages are checked only after EraseAll (RDP, then
-						// CPROP) or EraseUnProtected (RDP only). After ErasePage the list stays
+						// CPROP) or EraseUnProtected (RDP only). After ErasePage the info_pages stays
 						// empty.
 						if (this.UpdateInformation && this.Target.Infos.Count != 0)
 						{
-							List<Page> list = new List<Page>();
+							List<Page> info_pages = new List<Page>();
 							if (this.EraseType == EraseType.ErasePage)
 							{
 							}
@@ -1685,39 +1685,39 @@ namespace BootISP
 							{
 								if (this.EraseType == EraseType.EraseAll)
 								{
-									list.Insert(0, this.Target.RDPPage);
-									list.Insert(1, this.Target.CPROPPage);
+									info_pages.Insert(0, this.Target.RDPPage);
+									info_pages.Insert(1, this.Target.CPROPPage);
 								}
 								else
 								{
 									if (this.EraseType == EraseType.EraseUnProtected)
 									{
-										list.Insert(0, this.Target.RDPPage);
+										info_pages.Insert(0, this.Target.RDPPage);
 									}
 								}
 							}
-							foreach (Page current in list)
+							foreach (Page page in info_pages)
 							{
 								if (this.action == ActionType.None)
 								{
 									MainWindow.Instance.SetActionLabel("停止");
 									return 1;
 								}
-								if (current.IsEmpty())
+								if (page.IsEmpty())
 								{
-									num = 0;
+									result = 0;
 								}
 								else
 								{
-									num = this.VerifyPage(current);
-									if (num != 0)
+									result = this.VerifyPage(page);
+									if (result != 0)
 									{
-										return num;
+										return result;
 									}
 								}
 							}
 						}
-						if (num == 0)
+						if (result == 0)
 						{
 							MainWindow.Instance.SetActionLabel("页校验成功");
 						}
@@ -1725,7 +1725,7 @@ namespace BootISP
 						{
 							MainWindow.Instance.SetActionLabel("页校验失败");
 						}
-						return num;
+						return result;
 					}
 				case VerifyType.None:
 					break;
@@ -1733,7 +1733,7 @@ namespace BootISP
 			}
 			// Reached only for VerifyType.None or an unknown value, and returns -1.
 			MessageBox.Show("未选择校验方式");
-			return num;
+			return result;
 		}
 		/// <summary>
 		/// With CheckType READ, the page is read back and compared byte by byte, and the first
@@ -1745,8 +1745,8 @@ namespace BootISP
 			int result = -1;
 			if (this.Target.CheckType == ChecksumHelper.ChecksumType.READ)
 			{
-				byte[] array = new byte[page.Size];
-				result = this.ReadChipByPacket(page.Address, array);
+				byte[] read_back = new byte[page.Size];
+				result = this.ReadChipByPacket(page.Address, read_back);
 				if (result != 0)
 				{
 					MainWindow.Instance.SetActionLabel(string.Format("{0}读取数据失败", page.Name));
@@ -1756,13 +1756,13 @@ namespace BootISP
 				{
 					for (int i = 0; i < page.Size; i++)
 					{
-						if (array[i] != page.Data[i])
+						if (read_back[i] != page.Data[i])
 						{
 							MainWindow.Instance.SetActionLabel(string.Format("{0}读出校验失败，错误字节地址：0x{1}，芯片数据：0x{2}，软件数据：0x{3}", new object[]
 							{
 								page.Name, 
 								Utils.ConvertToString((uint)(page.Address + i), 16, true), 
-								Utils.ConvertToString(array[i], 16, false), 
+								Utils.ConvertToString(read_back[i], 16, false), 
 								Utils.ConvertToString(page.Data[i], 16, false)
 							}));
 							result = -1;
@@ -1774,36 +1774,36 @@ namespace BootISP
 			}
 			else
 			{
-				uint num2;
+				uint chip_crc;
 				// The chip is always sent the GetCRC32 command, while the local side picks its
 				// algorithm from CheckType, so both ends must be configured alike.
-				result = this.GetCRC32(page.Address, page.Size, out num2);
+				result = this.GetCRC32(page.Address, page.Size, out chip_crc);
 				if (result != 0)
 				{
 					MainWindow.Instance.SetActionLabel(string.Format("{0}读取校验失败", page.Name));
 				}
 				else
 				{
-					uint num;
+					uint local_crc;
 					switch (this.Target.CheckType)
 					{
 						case ChecksumHelper.ChecksumType.CRC32ECC:
-							num = ChecksumHelper.GetCRC32ECC(page.Data);
+							local_crc = ChecksumHelper.GetCRC32ECC(page.Data);
 							break;
 						case ChecksumHelper.ChecksumType.Checksum16:
-							num = ChecksumHelper.GetChecksum16(page.Data);
+							local_crc = ChecksumHelper.GetChecksum16(page.Data);
 							break;
 						case ChecksumHelper.ChecksumType.Checksum32:
-							num = ChecksumHelper.GetChecksum32(page.Data);
+							local_crc = ChecksumHelper.GetChecksum32(page.Data);
 							break;
 						default:
 						case ChecksumHelper.ChecksumType.CRC32:
-							num = ChecksumHelper.GetCRC32(page.Data);
+							local_crc = ChecksumHelper.GetCRC32(page.Data);
 							break;
 					}
-					if (num != num2)
+					if (local_crc != chip_crc)
 					{
-						MainWindow.Instance.SetActionLabel(string.Format("{0}校验错误，芯片校验数据：0x{1}，软件校验数据：0x{2}", page.Name, Utils.ConvertToString(num2, 16, true), Utils.ConvertToString(num, 16, true)));
+						MainWindow.Instance.SetActionLabel(string.Format("{0}校验错误，芯片校验数据：0x{1}，软件校验数据：0x{2}", page.Name, Utils.ConvertToString(chip_crc, 16, true), Utils.ConvertToString(local_crc, 16, true)));
 						result = -1;
 					}
 				}
@@ -1813,11 +1813,11 @@ namespace BootISP
 		private int VerifyBank(Bank bank)
 		{
 			uint crc;
-			int num = this.GetCRC32(bank.Address, bank.Size, out crc);
-			if (num != 0)
+			int result = this.GetCRC32(bank.Address, bank.Size, out crc);
+			if (result != 0)
 			{
 				MainWindow.Instance.SetActionLabel(string.Format("{0}读取校验失败", bank.Name));
-				return num;
+				return result;
 			}
 			// Blocks, polling every 10 ms, until the background calculation marks this bank valid
 			// or Stop is pressed. The chip is queried first, so both run at the same time.
@@ -1833,23 +1833,23 @@ namespace BootISP
 			if (bank.CRC != crc)
 			{
 				MainWindow.Instance.SetActionLabel(string.Format("{0}校验错误，芯片校验数据：0x{1}，软件校验数据：0x{2}", bank.Name, Utils.ConvertToString(crc, 16, true), Utils.ConvertToString(bank.CRC, 16, true)));
-				num = -1;
+				result = -1;
 			}
-			return num;
+			return result;
 		}
 		private int GetCUSUM32()
 		{
 			MainWindow.Instance.SetActionLabel("读取校验和");
-			int num = -1;
-			uint mUIntTemp = 0u;
+			int result = -1;
+			uint crc = 0u;
 			foreach (Bank bank in Target.Banks)
 			{
 				// Leaves out the last pageSize bytes of each bank. With several banks, each result
 				// overwrites the previous one on screen, and the return value is the last bank's.
-				num = GetCRC32(bank.Address, bank.Size - this.Target.pageSize, out mUIntTemp);
-				if (num == 0)
+				result = GetCRC32(bank.Address, bank.Size - this.Target.pageSize, out crc);
+				if (result == 0)
 				{
-					MainWindow.Instance.SetCRCDataText(mUIntTemp);
+					MainWindow.Instance.SetCRCDataText(crc);
 					MainWindow.Instance.SetActionLabel("校验和读取成功");
 				}
 				else
@@ -1857,7 +1857,7 @@ namespace BootISP
 					MainWindow.Instance.SetActionLabel("校验和读取失败");
 				}
 			}
-			return num;
+			return result;
 		}
 		/// <summary>
 		/// Reads every Flash region and saves it as an Intel HEX file. Records hold up to 16 bytes,
@@ -1867,23 +1867,23 @@ namespace BootISP
 		private void ReadChipProcess()
 		{
 			MainWindow.Instance.SetActionLabel("读取芯片数据...");
-			int num = -1;
+			int result = -1;
 			tmp_hex_data.Clear();
 			tmp_page_address.Clear();
-			foreach (Page current in Target.Flashs)
+			foreach (Page page in Target.Flashs)
 			{
-				Tuple<uint, int> tmp = new Tuple<uint, int>(current.Address, current.Size);
-				byte[] data = new byte[current.Size];
+				Tuple<uint, int> tmp = new Tuple<uint, int>(page.Address, page.Size);
+				byte[] data = new byte[page.Size];
 				Utils.InitFF(data);
 				this.tmp_hex_data.Add(tmp, data);
-				tmp_page_address.Add(current, tmp);
+				tmp_page_address.Add(page, tmp);
 			}
-			foreach (KeyValuePair<Page, Tuple<uint, int>> keyValuePair in tmp_page_address)
+			foreach (KeyValuePair<Page, Tuple<uint, int>> pair in tmp_page_address)
 			{
-				num = ReadChipByPacket(keyValuePair.Value.Item1, tmp_hex_data[keyValuePair.Value]);
-				if (num != 0)
+				result = ReadChipByPacket(pair.Value.Item1, tmp_hex_data[pair.Value]);
+				if (result != 0)
 				{
-					MainWindow.Instance.SetActionLabel(string.Format("{0}读取失败", keyValuePair.Key.Name));
+					MainWindow.Instance.SetActionLabel(string.Format("{0}读取失败", pair.Key.Name));
 					return;
 				}
 			}
@@ -1959,20 +1959,20 @@ namespace BootISP
 		/// </summary>
 		private int ReadChipByPacket(uint address, byte[] data)
 		{
-			int num = 0;
+			int packet = 0;
 			int result = -1;
-			int num2 = data.Length;
-			while (num2 > 0)
+			int remaining = data.Length;
+			while (remaining > 0)
 			{
-				int num3 = (Target.PacketSize < num2) ? Target.PacketSize : num2;
-				byte[] array;
-				result = this.ReadMemory(address + (uint)(num * Target.PacketSize), num3, out array);
+				int chunk_length = (Target.PacketSize < remaining) ? Target.PacketSize : remaining;
+				byte[] chunk;
+				result = this.ReadMemory(address + (uint)(packet * Target.PacketSize), chunk_length, out chunk);
 				if (result != 0)
 				{
 					return result;
 				}
-				Array.Copy(array, 0, data, num++ * Target.PacketSize, num3);
-				num2 = data.Length - num * Target.PacketSize;
+				Array.Copy(chunk, 0, data, packet++ * Target.PacketSize, chunk_length);
+				remaining = data.Length - packet * Target.PacketSize;
 			}
 			return 0;
 		}
@@ -1984,57 +1984,57 @@ namespace BootISP
 			{
 				address /= 2;
 			}
-			int num;
-			if ((num = GoAddress(address)) != 0)
+			int result;
+			if ((result = GoAddress(address)) != 0)
 				MainWindow.Instance.SetActionLabel("运行失败");
 			else
 				MainWindow.Instance.SetActionLabel("运行成功");
 
-			return num;
+			return result;
 		}
 		private int SimpleGoAddressProcess(uint address)
 		{
 			MainWindow.Instance.SetActionLabel(string.Format("运行到0x{0}...", Utils.ConvertToString(address, 16, true)));
-			int num = 0;
+			int result = 0;
 			if (address < Target.GO_ADDR_DIV2)
 			{
 				address /= 2;
 			}
-            byte[] array = new byte[] { 0x3f, 0xa1, 0x5e, 0xff, 0xff, 0xff, 0xfd, 0xfa };
-			if (!comm_object.SendBytes(array))
+            byte[] frame = new byte[] { 0x3f, 0xa1, 0x5e, 0xff, 0xff, 0xff, 0xfd, 0xfa };
+			if (!comm_object.SendBytes(frame))
 			{
-				num = -1;
+				result = -1;
 			}
 			else
 			{
-				num = 0;
+				result = 0;
 			}
 			// Success needs both the send and an ACK within Timeout ms.
 			ACKStatusDefine aCKStatusDefine = WaitAck(Timeout);
 			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
 			{
-				num = -1;
+				result = -1;
 			}
-			if (num == 0)
+			if (result == 0)
 				MainWindow.Instance.SetActionLabel("运行成功");
 			else
 				MainWindow.Instance.SetActionLabel("运行失败");
 
-			return num;
+			return result;
 		}
 		public byte[] ReadMemeryProcess(uint address, int length)
 		{
-			byte[] array;
-			byte[] array2 = new byte[length];
-			int num2 = 0;
+			byte[] piece;
+			byte[] data = new byte[length];
+			int piece_index = 0;
 			// Same 256-byte pieces as ReadDataFlashProcess. Returns null if any piece fails.
-			while (length - num2*256 > 0)
+			while (length - piece_index*256 > 0)
 			{
-				int num3 = (length - (num2+1)*256) >= 0 ? 256 : (length - num2 * 256);//每256个字节读取并读取相应的包数
-				if (ReadMemory((UInt32)(address+num2*256), num3, out array) == 0)
+				int piece_length = (length - (piece_index+1)*256) >= 0 ? 256 : (length - piece_index * 256);//每256个字节读取并读取相应的包数
+				if (ReadMemory((UInt32)(address+piece_index*256), piece_length, out piece) == 0)
 				{
-					Array.Copy(array, 0, array2, num2 * 256, num3);
-					num2++;
+					Array.Copy(piece, 0, data, piece_index * 256, piece_length);
+					piece_index++;
 
 				}
 				else
@@ -2042,16 +2042,16 @@ namespace BootISP
                     return null;
 				}
 			}
-            return array2;
+            return data;
 		}
 		
 		private void ReadMemory32Process(uint address)
 		{
 			MainWindow.Instance.SetActionLabel(string.Format("读取地址0x{0}的值...", Utils.ConvertToString(address, 16, true)));
-			byte[] array;
-			if (ReadMemory(address, 4, out array) == 0)
+			byte[] bytes;
+			if (ReadMemory(address, 4, out bytes) == 0)
 			{
-				MainWindow.Instance.SetDataText(BitConverter.ToUInt32(array, 0));
+				MainWindow.Instance.SetDataText(BitConverter.ToUInt32(bytes, 0));
 				MainWindow.Instance.SetActionLabel("读取成功");
 			}
 			else
