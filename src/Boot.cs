@@ -2082,16 +2082,16 @@ namespace BootISP
 			if (this.Target.Go_Bootloader == 2)
 			{
 				uint address = 0xFFFFFFFDu;
-				int num = this.SimpleGoAddressProcess(address);
-				if (num != 0)
+				int result = this.SimpleGoAddressProcess(address);
+				if (result != 0)
 				{
-					return num;
+					return result;
 				}
 			}
 			// One failure counter, starting at 1, serves every step. The fourth failure in total
 			// ends the run with -1, and every failure restarts from waiting for the start ACK.
-			int num2 = 3;
-			int num3 = 1;
+			int max_failures = 3;
+			int failures = 1;
 			while (true)
 			{
 				// No time limit: this waits until the chip answers or Stop is pressed.
@@ -2106,7 +2106,7 @@ namespace BootISP
 				Thread.Sleep(this.AutoGap);
 				if (this.StartProcess() != 0)
 				{
-					if (num3++ > num2)
+					if (failures++ > max_failures)
 					{
 						return -1;
 					}
@@ -2124,19 +2124,19 @@ namespace BootISP
 					{
 						if (this.Target.ExternalFlash == 1)
 						{
-							int num = -1;
+							int result = -1;
 							if (this.Target.Name == "SSC1671")
 							{
-								num = this.P133SetBPProtection(512u);
+								result = this.P133SetBPProtection(512u);
 							}
 							else
 							{
 								if (this.Target.Name == "P136")
 								{
-									num = this.P136SetBPProtection(2u);
+									result = this.P136SetBPProtection(2u);
 								}
 							}
-							if (num != 0)
+							if (result != 0)
 							{
 								MainWindow.Instance.SetActionLabel("解除BP保护失败");
 								return -1;
@@ -2145,7 +2145,7 @@ namespace BootISP
 					}
 					if (this.EraseProcess() != 0)
 					{
-						if (num3++ > num2)
+						if (failures++ > max_failures)
 						{
 							return -1;
 						}
@@ -2160,7 +2160,7 @@ namespace BootISP
 						Thread.Sleep(this.AutoGap);
 						if (this.ProgramProcess() != 0)
 						{
-							if (num3++ > num2)
+							if (failures++ > max_failures)
 							{
 								return -1;
 							}
@@ -2175,7 +2175,7 @@ namespace BootISP
 							Thread.Sleep(this.AutoGap);
 							if (this.VerifyType != VerifyType.None && this.VerifyProcess() != 0)
 							{
-								if (num3++ > num2)
+								if (failures++ > max_failures)
 								{
 									return -1;
 								}
@@ -2190,7 +2190,7 @@ namespace BootISP
 								Thread.Sleep(this.AutoGap);
 								if (this.GoAfterProgram && this.GoAddressProcess(this.TargetAddress) != 0)
 								{
-									if (num3++ > num2)
+									if (failures++ > max_failures)
 									{
 										return -1;
 									}
@@ -2239,17 +2239,17 @@ namespace BootISP
 		/// </summary>
 		private void ContinualRun()
 		{
-			int num = 0;
-			int num2 = 0;
-			while (num == 0)
+			int result = 0;
+			int count = 0;
+			while (result == 0)
 			{
-				MainWindow.Instance.SetContinualCount(num2++);
-				num = this.AutoRunProcess();
-				if (num == 1)
+				MainWindow.Instance.SetContinualCount(count++);
+				result = this.AutoRunProcess();
+				if (result == 1)
 				{
 					return;
 				}
-				if (num != -1)
+				if (result != -1)
 				{
 					continue;
 				}
