@@ -2010,8 +2010,8 @@ namespace BootISP
 				result = 0;
 			}
 			// Success needs both the send and an ACK within Timeout ms.
-			ACKStatusDefine aCKStatusDefine = WaitAck(Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ACKStatusDefine ack = WaitAck(Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				result = -1;
 			}
@@ -2224,8 +2224,8 @@ namespace BootISP
 				MainWindow.Instance.SetActionLabel("启动失败");
 				return -1;
 			}
-			ACKStatusDefine aCKStatusDefine = WaitAck(10);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ACKStatusDefine ack = WaitAck(10);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				MainWindow.Instance.SetActionLabel("启动失败");
 				return -1;
@@ -2301,10 +2301,10 @@ namespace BootISP
 			{
 				timeout = this.Timeout;
 			}
-			byte[] array;
-			if (comm_object.FetchBytes(1, out array, timeout))
+			byte[] reply;
+			if (comm_object.FetchBytes(1, out reply, timeout))
 			{
-				if (array[0] == Target.Commands[BootCommandDefine.ACK])
+				if (reply[0] == Target.Commands[BootCommandDefine.ACK])
 				{
 					return ACKStatusDefine.ACK;
 				}
@@ -2324,8 +2324,8 @@ namespace BootISP
 			{
 				return -1;
 			}
-			ACKStatusDefine aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ACKStatusDefine ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
@@ -2341,24 +2341,24 @@ namespace BootISP
 		{
 			// A failure in any phase restarts the whole sequence from the command pair. The fourth
 			// failure returns -1, so at most four attempts are made.
-			int num = 2;
-			int num2 = 0;
+			int retry_limit = 2;
+			int failures = 0;
 			while (true)
 			{
-				byte[] array = GeneratCommand(Target.Commands[BootCommandDefine.WriteMemory]);
-				if (!comm_object.SendBytes(array))
+				byte[] frame = GeneratCommand(Target.Commands[BootCommandDefine.WriteMemory]);
+				if (!comm_object.SendBytes(frame))
 				{
-					if (num2++ > num)
+					if (failures++ > retry_limit)
 					{
 						return -1;
 					}
 				}
 				else
 				{
-					ACKStatusDefine aCKStatusDefine = WaitAck(this.Timeout);
-					if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+					ACKStatusDefine ack = WaitAck(this.Timeout);
+					if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 					{
-						if (num2++ > num)
+						if (failures++ > retry_limit)
 						{
 							return -1;
 						}
@@ -2366,33 +2366,33 @@ namespace BootISP
 					else
 					{
 						byte[] bytesBigEndian = ByteHelper.GetBytesBigEndian(address);
-						byte b = ChecksumHelper.XOR(bytesBigEndian);
-						array = ByteHelper.Combine(bytesBigEndian, b);
-						if (!comm_object.SendBytes(array))
+						byte xor = ChecksumHelper.XOR(bytesBigEndian);
+						frame = ByteHelper.Combine(bytesBigEndian, xor);
+						if (!comm_object.SendBytes(frame))
 						{
-							if (num2++ > num)
+							if (failures++ > retry_limit)
 							{
 								return -1;
 							}
 						}
 						else
 						{
-							aCKStatusDefine = WaitAck(this.Timeout);
-							if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+							ack = WaitAck(this.Timeout);
+							if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 							{
-								if (num2++ > num)
+								if (failures++ > retry_limit)
 								{
 									return -1;
 								}
 							}
 							else
 							{
-								array = ByteHelper.Combine((byte)(data.Length - 1), data);
-								b = ChecksumHelper.XOR(array);
-								array = ByteHelper.Combine(array, b);
-								if (!comm_object.SendBytes(array))
+								frame = ByteHelper.Combine((byte)(data.Length - 1), data);
+								xor = ChecksumHelper.XOR(frame);
+								frame = ByteHelper.Combine(frame, xor);
+								if (!comm_object.SendBytes(frame))
 								{
-									if (num2++ > num)
+									if (failures++ > retry_limit)
 									{
 										return -1;
 									}
@@ -2404,10 +2404,10 @@ namespace BootISP
 									// every write after its first one.
 									if (!ignore_last_ack)
 									{
-										aCKStatusDefine = WaitAck(this.Timeout);
-										if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+										ack = WaitAck(this.Timeout);
+										if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 										{
-											if (num2++ > num)
+											if (failures++ > retry_limit)
 											{
 												return -1;
 											}
@@ -2428,24 +2428,24 @@ namespace BootISP
 		/// </summary>
 		private int WriteDataFlash(uint address, byte[] data, bool ignore_last_ack = false)
 		{
-			int num = 2;
-			int num2 = 0;
+			int retry_limit = 2;
+			int failures = 0;
 			while (true)
 			{
-				byte[] array = GeneratCommand(Target.Commands[BootCommandDefine.WriteDataFlash]);
-				if (!comm_object.SendBytes(array))
+				byte[] frame = GeneratCommand(Target.Commands[BootCommandDefine.WriteDataFlash]);
+				if (!comm_object.SendBytes(frame))
 				{
-					if (num2++ > num)
+					if (failures++ > retry_limit)
 					{
 						return -1;
 					}
 				}
 				else
 				{
-					ACKStatusDefine aCKStatusDefine = WaitAck(this.Timeout);
-					if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+					ACKStatusDefine ack = WaitAck(this.Timeout);
+					if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 					{
-						if (num2++ > num)
+						if (failures++ > retry_limit)
 						{
 							return -1;
 						}
@@ -2453,33 +2453,33 @@ namespace BootISP
 					else
 					{
 						byte[] bytesBigEndian = ByteHelper.GetBytesBigEndian(address);
-						byte b = ChecksumHelper.XOR(bytesBigEndian);
-						array = ByteHelper.Combine(bytesBigEndian, b);
-						if (!comm_object.SendBytes(array))
+						byte xor = ChecksumHelper.XOR(bytesBigEndian);
+						frame = ByteHelper.Combine(bytesBigEndian, xor);
+						if (!comm_object.SendBytes(frame))
 						{
-							if (num2++ > num)
+							if (failures++ > retry_limit)
 							{
 								return -1;
 							}
 						}
 						else
 						{
-							aCKStatusDefine = WaitAck(this.Timeout);
-							if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+							ack = WaitAck(this.Timeout);
+							if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 							{
-								if (num2++ > num)
+								if (failures++ > retry_limit)
 								{
 									return -1;
 								}
 							}
 							else
 							{
-								array = ByteHelper.Combine((byte)(data.Length - 1), data);
-								b = ChecksumHelper.XOR(array);
-								array = ByteHelper.Combine(array, b);
-								if (!comm_object.SendBytes(array))
+								frame = ByteHelper.Combine((byte)(data.Length - 1), data);
+								xor = ChecksumHelper.XOR(frame);
+								frame = ByteHelper.Combine(frame, xor);
+								if (!comm_object.SendBytes(frame))
 								{
-									if (num2++ > num)
+									if (failures++ > retry_limit)
 									{
 										return -1;
 									}
@@ -2488,10 +2488,10 @@ namespace BootISP
 								{
 									if (!ignore_last_ack)
 									{
-										aCKStatusDefine = WaitAck(this.Timeout);
-										if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+										ack = WaitAck(this.Timeout);
+										if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 										{
-											if (num2++ > num)
+											if (failures++ > retry_limit)
 											{
 												return -1;
 											}
@@ -2514,35 +2514,35 @@ namespace BootISP
 		private int ReadMemory(uint address, int length, out byte[] data)
 		{
 			data = null;
-			byte[] array = GeneratCommand(Target.Commands[BootCommandDefine.ReadMemory]);
-			if (!comm_object.SendBytes(array))
+			byte[] frame = GeneratCommand(Target.Commands[BootCommandDefine.ReadMemory]);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			ACKStatusDefine aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ACKStatusDefine ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
 			byte[] bytesBigEndian = ByteHelper.GetBytesBigEndian(address);
-			byte b = ChecksumHelper.XOR(bytesBigEndian);
-			array = ByteHelper.Combine(bytesBigEndian, b);
-			if (!comm_object.SendBytes(array))
+			byte xor = ChecksumHelper.XOR(bytesBigEndian);
+			frame = ByteHelper.Combine(bytesBigEndian, xor);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
-			array = ByteHelper.Combine((byte)(length - 1), ChecksumHelper.XOR((byte)(length - 1)));
-			if (!comm_object.SendBytes(array))
+			frame = ByteHelper.Combine((byte)(length - 1), ChecksumHelper.XOR((byte)(length - 1)));
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
@@ -2557,30 +2557,30 @@ namespace BootISP
 		/// </summary>
 		private int GoAddress(uint address)
 		{
-			byte[] array = GeneratCommand(Target.Commands[BootCommandDefine.Go]);
-			if (!comm_object.SendBytes(array))
+			byte[] frame = GeneratCommand(Target.Commands[BootCommandDefine.Go]);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			ACKStatusDefine aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ACKStatusDefine ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
 			byte[] bytesBigEndian = ByteHelper.GetBytesBigEndian(address);
-			byte b = ChecksumHelper.XOR(bytesBigEndian);
-			array = ByteHelper.Combine(bytesBigEndian, b);
-			if (!comm_object.SendBytes(array))
+			byte xor = ChecksumHelper.XOR(bytesBigEndian);
+			frame = ByteHelper.Combine(bytesBigEndian, xor);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
@@ -2592,25 +2592,25 @@ namespace BootISP
 		/// </summary>
 		private int EraseBank(int bank)
 		{
-			byte[] array = GeneratCommand(Target.Commands[BootCommandDefine.ExtendedErase]);
-			if (!comm_object.SendBytes(array))
+			byte[] frame = GeneratCommand(Target.Commands[BootCommandDefine.ExtendedErase]);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			ACKStatusDefine aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ACKStatusDefine ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
 			byte[] bytesBigEndian = ByteHelper.GetBytesBigEndian((short)bank);
-			byte b = ChecksumHelper.XOR(bytesBigEndian);
-			array = ByteHelper.Combine(bytesBigEndian, b);
-			if (!comm_object.SendBytes(array))
+			byte xor = ChecksumHelper.XOR(bytesBigEndian);
+			frame = ByteHelper.Combine(bytesBigEndian, xor);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
@@ -2618,32 +2618,32 @@ namespace BootISP
 		}
 		private int ErasePage(List<int> pages)
 		{
-			byte[] array = GeneratCommand(Target.Commands[BootCommandDefine.ExtendedErase]);
-			if (!comm_object.SendBytes(array))
+			byte[] frame = GeneratCommand(Target.Commands[BootCommandDefine.ExtendedErase]);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			ACKStatusDefine aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ACKStatusDefine ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
 			// The frame is the page count minus one, then each page index, all 16-bit big-endian,
 			// then one XOR byte. Example: pages {5} give 00 00 00 05 followed by their XOR.
-			array = new byte[2 * (pages.Count + 1)];
-			Array.Copy(ByteHelper.GetBytesBigEndian((short)(pages.Count - 1)), 0, array, 0, 2);
+			frame = new byte[2 * (pages.Count + 1)];
+			Array.Copy(ByteHelper.GetBytesBigEndian((short)(pages.Count - 1)), 0, frame, 0, 2);
 			for (int i = 0; i < pages.Count; i++)
 			{
-				Array.Copy(ByteHelper.GetBytesBigEndian((short)pages[i]), 0, array, (i + 1) * 2, 2);
+				Array.Copy(ByteHelper.GetBytesBigEndian((short)pages[i]), 0, frame, (i + 1) * 2, 2);
 			}
-			byte b = ChecksumHelper.XOR(array);
-			array = ByteHelper.Combine(array, b);
-			if (!comm_object.SendBytes(array))
+			byte xor = ChecksumHelper.XOR(frame);
+			frame = ByteHelper.Combine(frame, xor);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
@@ -2652,33 +2652,33 @@ namespace BootISP
 		public int EraseDataFlash(int page)
 		{
 			MainWindow.Instance.SetActionLabel(string.Format("擦除第{0}页DataFlash...", page));
-			byte[] array = GeneratCommand(Target.Commands[BootCommandDefine.EraseDataFlash]);   //发送指定命令 
-			if (!comm_object.SendBytes(array))
+			byte[] frame = GeneratCommand(Target.Commands[BootCommandDefine.EraseDataFlash]);   //发送指定命令 
+			if (!comm_object.SendBytes(frame))
 			{
 				MainWindow.Instance.SetActionLabel("擦除失败");
 				return -1;
 			}
-			ACKStatusDefine aCKStatusDefine = WaitAck(this.Timeout);   //等待ACK响应
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ACKStatusDefine ack = WaitAck(this.Timeout);   //等待ACK响应
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				MainWindow.Instance.SetActionLabel("擦除失败");
 				return -1;
 			}
 			// Two zero bytes come first, then the page number as 16-bit big-endian, then the XOR
 			// byte; e.g. page 3 is sent as 00 00 00 03 plus XOR.
-			array = new byte[4];
-			Array.Copy(ByteHelper.GetBytesBigEndian(0), 0, array, 0, 2);
+			frame = new byte[4];
+			Array.Copy(ByteHelper.GetBytesBigEndian(0), 0, frame, 0, 2);
 	
-			Array.Copy(ByteHelper.GetBytesBigEndian((short)page), 0, array, 2, 2); //byte2-byte3代表页数
-			byte b = ChecksumHelper.XOR(array); //获取校验和
-			array = ByteHelper.Combine(array, b);
-			if (!comm_object.SendBytes(array))
+			Array.Copy(ByteHelper.GetBytesBigEndian((short)page), 0, frame, 2, 2); //byte2-byte3代表页数
+			byte xor = ChecksumHelper.XOR(frame); //获取校验和
+			frame = ByteHelper.Combine(frame, xor);
+			if (!comm_object.SendBytes(frame))
 			{
 				MainWindow.Instance.SetActionLabel("擦除失败");
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(Timeout);   //等待ACK响应
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(Timeout);   //等待ACK响应
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				MainWindow.Instance.SetActionLabel("擦除失败");
 				return -1;
@@ -2695,46 +2695,46 @@ namespace BootISP
 		private int GetCRC32(uint address, int length, out uint crc)
 		{
 			crc = 0u;
-			byte[] array = GeneratCommand(Target.Commands[BootCommandDefine.GetCRC32]);
-			if (!comm_object.SendBytes(array))
+			byte[] frame = GeneratCommand(Target.Commands[BootCommandDefine.GetCRC32]);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			ACKStatusDefine aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ACKStatusDefine ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
 			byte[] bytesBigEndian = ByteHelper.GetBytesBigEndian(address);
-			byte b = ChecksumHelper.XOR(bytesBigEndian);
-			array = ByteHelper.Combine(bytesBigEndian, b);
-			if (!comm_object.SendBytes(array))
+			byte xor = ChecksumHelper.XOR(bytesBigEndian);
+			frame = ByteHelper.Combine(bytesBigEndian, xor);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
-			array = ByteHelper.GetBytesBigEndian(length - 1);
-			b = ChecksumHelper.XOR(array);
-			array = ByteHelper.Combine(array, b);
-			if (!comm_object.SendBytes(array))
+			frame = ByteHelper.GetBytesBigEndian(length - 1);
+			xor = ChecksumHelper.XOR(frame);
+			frame = ByteHelper.Combine(frame, xor);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
-			byte[] array2;
-			if (!comm_object.FetchBytes(4, out array2, this.Timeout))
+			byte[] reply;
+			if (!comm_object.FetchBytes(4, out reply, this.Timeout))
 			{
 				return -1;
 			}
-			crc = BitConverter.ToUInt32(array2, 0);
+			crc = BitConverter.ToUInt32(reply, 0);
 			return 0;
 		}
 		/// <summary>
@@ -2744,46 +2744,46 @@ namespace BootISP
 		private int CheckEmpty(uint address, int length, out bool is_empty)
 		{
 			is_empty = false;
-			byte[] array = GeneratCommand(Target.Commands[BootCommandDefine.CheckEmpty]);
-			if (!comm_object.SendBytes(array))
+			byte[] frame = GeneratCommand(Target.Commands[BootCommandDefine.CheckEmpty]);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			ACKStatusDefine aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ACKStatusDefine ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
 			byte[] bytesBigEndian = ByteHelper.GetBytesBigEndian(address);
-			byte b = ChecksumHelper.XOR(bytesBigEndian);
-			array = ByteHelper.Combine(bytesBigEndian, b);
-			if (!comm_object.SendBytes(array))
+			byte xor = ChecksumHelper.XOR(bytesBigEndian);
+			frame = ByteHelper.Combine(bytesBigEndian, xor);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
-			array = ByteHelper.GetBytesBigEndian(length - 1);
-			b = ChecksumHelper.XOR(array);
-			array = ByteHelper.Combine(array, b);
-			if (!comm_object.SendBytes(array))
+			frame = ByteHelper.GetBytesBigEndian(length - 1);
+			xor = ChecksumHelper.XOR(frame);
+			frame = ByteHelper.Combine(frame, xor);
+			if (!comm_object.SendBytes(frame))
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.NACK || aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.NACK || ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
-			aCKStatusDefine = WaitAck(this.Timeout);
-			if (aCKStatusDefine == ACKStatusDefine.Timeout)
+			ack = WaitAck(this.Timeout);
+			if (ack == ACKStatusDefine.Timeout)
 			{
 				return -1;
 			}
-			if (aCKStatusDefine == ACKStatusDefine.NACK)
+			if (ack == ACKStatusDefine.NACK)
 			{
 				is_empty = false;
 			}
