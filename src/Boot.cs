@@ -2800,48 +2800,48 @@ namespace BootISP
 		/// </summary>
 		private int P133SetBPProtection(uint status_register)
 		{
-			int num = this.EnableWrite(0, status_register);
-			if (num != 0)
+			int result = this.EnableWrite(0, status_register);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
-			num = this.EnableWrite(1, 0u);
-			if (num != 0)
+			result = this.EnableWrite(1, 0u);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
-			byte[] array;
-			num = this.CheckStatueRegister(0x05800000u, out array);
-			if (num != 0)
+			byte[] status1;
+			result = this.CheckStatueRegister(0x05800000u, out status1);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
-			byte[] array2;
-			num = this.CheckStatueRegister(0x35800000u, out array2);
-			if (num != 0)
+			byte[] status2;
+			result = this.CheckStatueRegister(0x35800000u, out status2);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
 			// Example: 512 becomes "0200", giving high byte 0x02 and low byte 0x00. Values above
 			// 0xFFFF yield more digits, and only the first four are used.
-			string text = Convert.ToString(status_register, 16).PadLeft(4, '0');
-			int num2 = Convert.ToByte(text.Substring(0, 2), 16);
-			int num3 = Convert.ToByte(text.Substring(2, 2), 16);
-			if (array[0] != (byte)num3)
+			string hex = Convert.ToString(status_register, 16).PadLeft(4, '0');
+			int high_byte = Convert.ToByte(hex.Substring(0, 2), 16);
+			int low_byte = Convert.ToByte(hex.Substring(2, 2), 16);
+			if (status1[0] != low_byte)
 			{
 				return -1;
 			}
-			if ((array2[0] & 0xFB) != (num2 & 0xFB))
+			if ((status2[0] & 0xFB) != (high_byte & 0xFB))
 			{
 				return -1;
 			}
-			byte[] array3;
-			num = this.CheckStatueRegister(0x15800000u, out array3);
-			if (num != 0)
+			byte[] status3;
+			result = this.CheckStatueRegister(0x15800000u, out status3);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
-			if (array3[0] != 0)
+			if (status3[0] != 0)
 			{
 				return -1;
 			}
@@ -2849,79 +2849,78 @@ namespace BootISP
 		}
 		private int P136SetBPProtection(uint status_register)
 		{
-			int num = -1;
+			int result = -1;
 			// Up to three attempts. SendWriteEnable returns 1 when the enable bit is clear, and
 			// any non-zero result is retried.
 			for (int i = 0; i < 3; i++)
 			{
-				num = this.SendWriteEnable();
-				if (num != 1)
+				result = this.SendWriteEnable();
+				if (result != 1)
 				{
-					if (num == 0)
+					if (result == 0)
 					{
 						break;
 					}
 				}
 			}
-			if (num != 0)
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
 			// Only the three low-order bytes of status_register are written, least significant
 			// first.
 			byte[] bytesLittleEnd = ByteHelper.GetBytesLittleEnd(status_register);
-			byte[] array = new byte[3];
-			bytesLittleEnd.Take(3).ToArray().CopyTo(array, 0);
-			num = this.WriteMemory(0xAE010001u, array, false);
-			if (num != 0)
+			byte[] register_bytes = new byte[3];
+			bytesLittleEnd.Take(3).ToArray().CopyTo(register_bytes, 0);
+			result = this.WriteMemory(0xAE010001u, register_bytes, false);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
 			for (int i = 0; i < 3; i++)
 			{
-				num = this.SendWriteEnable();
-				if (num != 1)
+				result = this.SendWriteEnable();
+				if (result != 1)
 				{
-					if (num == 0)
+					if (result == 0)
 					{
 						break;
 					}
 				}
 			}
-			if (num != 0)
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
 			byte[] bytes = new byte[2];
-			num = this.WriteMemory(0xAE010011u, bytes, false);
-			if (num != 0)
+			result = this.WriteMemory(0xAE010011u, bytes, false);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
-			byte[] data;
-			if (this.ReadMemory(0xAE010005u, 2, out data) != 0)
-			{
-				return -1;
-			}
-			byte[] data2;
-			if (this.ReadMemory(0xAE010035u, 2, out data2) != 0)
+			byte[] status1;
+			if (this.ReadMemory(0xAE010005u, 2, out status1) != 0)
 			{
 				return -1;
 			}
-			uint num2 = BitConverter.ToUInt16(data, 0);
-			uint num3 = BitConverter.ToUInt16(data2, 0);
+			byte[] status2;
+			if (this.ReadMemory(0xAE010035u, 2, out status2) != 0)
+			{
+				return -1;
+			}
+			uint status2_word = BitConverter.ToUInt16(status2, 0);
 			// The read-back status must have every bit of mask 0x8B clear, and the third value must
 			// be 0.
-			if ((num3 & 0x8Bu) != 0u)
+			if ((status2_word & 0x8Bu) != 0u)
 			{
 				return -1;
 			}
-			byte[] array2;
-			if (this.ReadMemory(0xAE010015u, 2, out array2) != 0)
+			byte[] status3;
+			if (this.ReadMemory(0xAE010015u, 2, out status3) != 0)
 			{
 				return -1;
 			}
-			if (array2[0] != 0)
+			if (status3[0] != 0)
 			{
 				return -1;
 			}
@@ -2955,41 +2954,40 @@ namespace BootISP
 		{
 			if (this.Target.Name == "SSC1671")
 			{
-				int num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x06000000u), false);
-				if (num != 0)
+				int result = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x06000000u), false);
+				if (result != 0)
 				{
-					return num;
+					return result;
 				}
-				num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x06000001u), false);
-				if (num != 0)
+				result = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x06000001u), false);
+				if (result != 0)
 				{
-					return num;
+					return result;
 				}
-				num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x05800000u), false);
-				if (num != 0)
+				result = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x05800000u), false);
+				if (result != 0)
 				{
-					return num;
+					return result;
 				}
-				num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x05800001u), false);
-				if (num != 0)
+				result = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(0x05800001u), false);
+				if (result != 0)
 				{
-					return num;
+					return result;
 				}
 				byte[] data;
 				if (this.ReadMemory(0x400404A0u, 4, out data) == 0)
 				{
-					uint num2 = BitConverter.ToUInt32(data, 0);
-					int num3;
-					if ((num2 & 2u) == 0u)
+					uint status = BitConverter.ToUInt32(data, 0);
+					int enabled;
+					if ((status & 2u) == 0u)
 					{
-						num3 = 0;
+						enabled = 0;
 					}
 					else
 					{
-						num3 = 1;
+						enabled = 1;
 					}
-					int num4 = num3;
-					if (num4 != 1)
+					if (enabled != 1)
 					{
 						return 1;
 					}
@@ -3003,27 +3001,26 @@ namespace BootISP
 			{
 				if (this.Target.Name == "P136")
 				{
-					byte[] array = new byte[1];
-					int num = this.WriteMemory(0xAE010006u, array, false);
-					if (num != 0)
+					byte[] value = new byte[1];
+					int result = this.WriteMemory(0xAE010006u, value, false);
+					if (result != 0)
 					{
-						return num;
+						return result;
 					}
 					byte[] data;
 					if (this.ReadMemory(0xAE010005u, 2, out data) == 0)
 					{
-						int num5 = BitConverter.ToUInt16(data, 0);
-						int num6;
-						if ((num5 & 2) == 0)
+						int status = BitConverter.ToUInt16(data, 0);
+						int enabled;
+						if ((status & 2) == 0)
 						{
-							num6 = 0;
+							enabled = 0;
 						}
 						else
 						{
-							num6 = 1;
+							enabled = 1;
 						}
-						int num7 = num6;
-						if (num7 != 1)
+						if (enabled != 1)
 						{
 							return 1;
 						}
@@ -3043,51 +3040,51 @@ namespace BootISP
 		/// </summary>
 		private int EnableWrite(int writeType, uint register = 0u)
 		{
-			int num = -1;
+			int result = -1;
 			for (int i = 0; i < 3; i++)
 			{
-				num = this.SendWriteEnable();
-				if (num != 1)
+				result = this.SendWriteEnable();
+				if (result != 1)
 				{
-					if (num == 0)
+					if (result == 0)
 					{
 						break;
 					}
 				}
 			}
-			if (num != 0)
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
-			uint value;
-			uint value2;
-			uint value3;
+			uint data_word;
+			uint first_command;
+			uint second_command;
 			if (writeType == 0)
 			{
-				value = register;
-				value2 = 0x01009000u;
-				value3 = 0x01009001u;
+				data_word = register;
+				first_command = 0x01009000u;
+				second_command = 0x01009001u;
 			}
 			else
 			{
-				value = 0u;
-				value2 = 0x11008000u;
-				value3 = 0x11008001u;
+				data_word = 0u;
+				first_command = 0x11008000u;
+				second_command = 0x11008001u;
 			}
-			num = this.WriteMemory(0x400404A8u, ByteHelper.GetBytesLittleEnd(value), false);
-			if (num != 0)
+			result = this.WriteMemory(0x400404A8u, ByteHelper.GetBytesLittleEnd(data_word), false);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
-			num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(value2), false);
-			if (num != 0)
+			result = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(first_command), false);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
-			num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(value3), false);
-			if (num != 0)
+			result = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(second_command), false);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
 			return 0;
 		}
@@ -3098,21 +3095,20 @@ namespace BootISP
 		private int CheckStatueRegister(uint checkdata, out byte[] result)
 		{
 			result = new byte[0];
-			int num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(checkdata), false);
-			if (num != 0)
+			int write_result = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(checkdata), false);
+			if (write_result != 0)
 			{
-				return num;
+				return write_result;
 			}
-			num = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(checkdata + 1u), false);
-			if (num != 0)
+			write_result = this.WriteMemory(0x40040490u, ByteHelper.GetBytesLittleEnd(checkdata + 1u), false);
+			if (write_result != 0)
 			{
-				return num;
+				return write_result;
 			}
-			byte[] array;
-			if (this.ReadMemory(0x400404A0u, 4, out array) == 0)
+			byte[] reply;
+			if (this.ReadMemory(0x400404A0u, 4, out reply) == 0)
 			{
-				uint value = BitConverter.ToUInt32(array, 0);
-				result = array;
+				result = reply;
 			}
 			else
 			{
@@ -3144,21 +3140,21 @@ namespace BootISP
 		/// </summary>
 		private byte[] P133ReadBPValue()
 		{
-			byte[] array;
-			int num = this.CheckStatueRegister(0x05800000u, out array);
-			byte[] array2;
-			int num2 = this.CheckStatueRegister(0x35800000u, out array2);
-			byte[] array3;
-			int num3 = this.CheckStatueRegister(0x15800000u, out array3);
-			byte[] array4 = new byte[4];
+			byte[] status1;
+			int result1 = this.CheckStatueRegister(0x05800000u, out status1);
+			byte[] status2;
+			int result2 = this.CheckStatueRegister(0x35800000u, out status2);
+			byte[] status3;
+			int result3 = this.CheckStatueRegister(0x15800000u, out status3);
+			byte[] bp_value = new byte[4];
 			byte[] result;
-			if (num == 0 && num2 == 0 && num3 == 0)
+			if (result1 == 0 && result2 == 0 && result3 == 0)
 			{
-				array4[0] = array[0];
-				array4[1] = array2[0];
-				array4[2] = array3[0];
-				array4[3] = 0;
-				result = array4;
+				bp_value[0] = status1[0];
+				bp_value[1] = status2[0];
+				bp_value[2] = status3[0];
+				bp_value[3] = 0;
+				result = bp_value;
 			}
 			else
 			{
@@ -3168,26 +3164,26 @@ namespace BootISP
 		}
 		private byte[] P136ReadBPValue()
 		{
-			byte[] array;
-			if (this.ReadMemory(0xAE010005u, 2, out array) != 0)
+			byte[] status1;
+			if (this.ReadMemory(0xAE010005u, 2, out status1) != 0)
 			{
 				return null;
 			}
-			byte[] array2;
-			if (this.ReadMemory(0xAE010035u, 2, out array2) != 0)
+			byte[] status2;
+			if (this.ReadMemory(0xAE010035u, 2, out status2) != 0)
 			{
 				return null;
 			}
-			byte[] array3;
-			if (this.ReadMemory(0xAE010015u, 2, out array3) != 0)
+			byte[] status3;
+			if (this.ReadMemory(0xAE010015u, 2, out status3) != 0)
 			{
 				return null;
 			}
 			return new byte[]
 			{
-				array[0],
-				array2[0],
-				array3[0],
+				status1[0],
+				status2[0],
+				status3[0],
 				0
 			};
 		}
