@@ -539,9 +539,9 @@ namespace BootISP
                 int extend = 0;
 
                 // The loop starts at 1 because lines[0] is the text before the first ':'.
-                for (int num = 1; num < lines.Length; num++)
+                for (int line_index = 1; line_index < lines.Length; line_index++)
                 {
-                    string line = lines[num];
+                    string line = lines[line_index];
                     while (line.EndsWith("\r\n"))
                         line = line.Substring(0, line.Length - 2);
                     while (line.EndsWith("\n"))
@@ -581,7 +581,7 @@ namespace BootISP
                             break;
                         case "01": //文件结束 
                             // Ending the loop here ignores anything after the end-of-file record.
-                            num = lines.Length - 1;
+                            line_index = lines.Length - 1;
                             break;
                         case "04": //扩展线性地址记录 
                             extend = Convert.ToInt32(line.Substring(8, 4), 16) << 16;
