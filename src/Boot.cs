@@ -1902,7 +1902,7 @@ namespace BootISP
 					// Record addresses are set only at 16-byte boundaries and start at 0 for each
 					// region, so regions must be 16-byte aligned for the output addresses to be
 					// right.
-					if ((addr % 16) == 0)
+					if ((addr % ConstantDefine.HexLineBase) == 0)
 					{
 						startAddress = addr;
 					}
@@ -1910,7 +1910,7 @@ namespace BootISP
 					{
 						tempList.Add(item.Value[i * 4 + j]);
 					}
-					if (tempList.Count == 16 || i == wordCount - 1)
+					if (tempList.Count == ConstantDefine.HexLineBase || i == wordCount - 1)
 					{
 						// Records that Utils.IsEmpty accepts are skipped; the address after a gap
 						// is restored at the next boundary.

@@ -44,15 +44,15 @@ namespace BootISP
                 MessageBox.Show("未选择文件");
                 return;
             }
-            // CreatNewHex returns 0, -3 or -4. A save returns -1 when its dialog is cancelled,
-            // which leaves this form open without a message.
+            // CreatNewHex returns S_OK, S_InvalidData or S_UnEmptyData. A save returns S_Fail when its
+            // dialog is cancelled, which leaves this form open without a message.
             int statue = CreatNewHex(CRCAddress, Length);
-            if (statue == -4)
+            if (statue == ConstantDefine.S_UnEmptyData)
             {
                 MessageBox.Show("校验和写入地址数据不为空，请重新选择地址");
                 return;
             }
-            if (statue == -3)
+            if (statue == ConstantDefine.S_InvalidData)
             {
                 MessageBox.Show("校验和计算长度大于存放地址，数据无效");
                 return;
@@ -61,7 +61,7 @@ namespace BootISP
             if (hex_type.Checked) statue = SaveHex(new_data);
             else if (bin_type.Checked) statue = SaveBin(new_data);
             else statue = SaveIHex(new_data);
-            if (statue == 0)
+            if (statue == ConstantDefine.S_OK)
             {
                 MessageBox.Show("数据合并成功！文件已保存");
                 // Setting DialogResult closes the form when it is shown modally.
@@ -82,11 +82,11 @@ namespace BootISP
                 // Appends the end-of-file record, which the writer does not add.
                 content += ":00000001FF\r\n";
                 File.WriteAllText((sfd.FileName), content);
-                return 0;
+                return ConstantDefine.S_OK;
             }
             else
             {
-                return -1;
+                return ConstantDefine.S_Fail;
             }
         }
         private void crcAddress_MouseLeave(object sender, EventArgs e)
@@ -202,7 +202,7 @@ namespace BootISP
                     // Max over an empty object sequence returns null, meaning no extended-address
                     // record was seen. The size is the largest base plus the end of the last data
                     // record, e.g. 0x08000000 + 0xFFF0 + 0x10 = 0x08010000. Data beyond this makes
-                    // HexStringToByteArray return -2 and the load fail.
+                    // HexStringToByteArray returns S_Overflow and the load fail.
                     object max = extend.ToArray().Max();
                     int hex_length = max == null ? addr_offset : (int)(max) + addr_offset;
                     hex_data = new byte[hex_length];
@@ -210,7 +210,7 @@ namespace BootISP
                     // validAddress below.
                     hex_data = InitByteArray(hex_length, 16);
                     int statue = HexStringToByteArray(lines, ref hex_data);
-                    if (statue != 0)
+                    if (statue != ConstantDefine.S_OK)
                     {
                         return false;
                     }
@@ -267,11 +267,11 @@ namespace BootISP
                 ByteArrayToHexString(hex, out content);
                 content += ":00000001FF\r\n";
                 File.WriteAllText((sfd.FileName), content);
-                return 0;
+                return ConstantDefine.S_OK;
             }
             else
             {
-                return -1;
+                return ConstantDefine.S_Fail;
             }
         }
         private int SaveBin(byte[] hex)
@@ -287,17 +287,17 @@ namespace BootISP
                 binarywriter.Write(hex);
                 binarywriter.Close();
                 stream1.Close();
-                return 0;
+                return ConstantDefine.S_OK;
             }
             else
             {
-                return -1;
+                return ConstantDefine.S_Fail;
             }
         }
         public int CreatNewHex(UInt32 address, int length)
         {
             if (length > address)//若大于存放地址，则数据无效
-                return -3;
+                return ConstantDefine.S_InvalidData;
             byte[] effect_data;
             uint new_checksum;
             // The checksummed bytes start at validAddress, not at address 0.
@@ -305,7 +305,7 @@ namespace BootISP
             // The checksum must go at or past the end of the loaded image, so no loaded byte is
             // overwritten.
             if (address < hex_data.Length)
-                return -4;//若存放地址存在数据，返回错误
+                return ConstantDefine.S_UnEmptyData;//若存放地址存在数据，返回错误
             // A range longer than the data is padded with 0xFF. With 0x100 data bytes and a length
             // of 0x200, the last 0x100 bytes in the sum are 0xFF.
             if (length > valid_data.Length)//若合并长度大于文件长度，则添加空白数据
@@ -340,7 +340,7 @@ namespace BootISP
             hex_data.CopyTo(new_data, 0);
             checksum.CopyTo(new_data, address);
             checksum_length.CopyTo(new_data, address + 4);
-            return 0;
+            return ConstantDefine.S_OK;
         }
         public static int ByteArrayToiHexString(byte[] data, out string hex_str)
         {
@@ -387,7 +387,7 @@ namespace BootISP
 
                     // A record holds at most 16 data bytes, and the last word flushes whatever is
                     // left.
-                    if (buffer.Count >= 16)
+                    if (buffer.Count >= ConstantDefine.HexLineBase)
                         need_write = true;
                     if (i == (length - 1) && (buffer.Count > 0))
                         need_write = true;
@@ -442,7 +442,7 @@ namespace BootISP
             }
             // Convert.ToString produces lowercase hex digits.
             hex_str = sb.ToString().ToUpper();
-            return 0;
+            return ConstantDefine.S_OK;
         }
         public static int ByteArrayToHexString(byte[] data, out string hex_str)
         {
@@ -483,7 +483,7 @@ namespace BootISP
                     for (int j = 0; j < word_length; j++)
                         buffer.Add(data[i * word_length + j]);
 
-                    if (buffer.Count >= 16)
+                    if (buffer.Count >= ConstantDefine.HexLineBase)
                         need_write = true;
                     if (i == (length - 1) && (buffer.Count > 0))
                         need_write = true;
@@ -529,7 +529,7 @@ namespace BootISP
             }
 
             hex_str = sb.ToString().ToUpper();
-            return 0;
+            return ConstantDefine.S_OK;
         }
         public int HexStringToByteArray(string[] lines, ref byte[] data)
         {
@@ -553,12 +553,12 @@ namespace BootISP
                     // A record is count, two address bytes, type, cnt data bytes and checksum, at
                     // two hex chars each; cnt 0x10 needs 42 chars.
                     if (line.Length != (4 + cnt + 1) * 2)
-                        return -1;
+                        return ConstantDefine.S_Fail;
 
                     byte checksum = GetChecksum(line.Substring(0, line.Length - 2));
                     byte src_checksum = Convert.ToByte(line.Substring((cnt + 4) * 2, 2), 16);
                     if (((byte)(checksum + src_checksum)) != 0x00)
-                        return -1;
+                        return ConstantDefine.S_Fail;
 
                     switch (line.Substring(6, 2))
                     {
@@ -568,7 +568,8 @@ namespace BootISP
                             {
                                 int off_set = extend + address + i;
                                 // Bytes past the buffer set the flag and end only the current
-                                // record. Later records are still parsed before -2 is returned.
+                                // record. Later records are still parsed before S_Overflow is
+                                // returned.
                                 if (off_set < data.Length)
                                     data[off_set] =
                                         Convert.ToByte(line.Substring((4 + i) * 2, 2), 16);
@@ -593,15 +594,15 @@ namespace BootISP
                 }
 
                 if (overflow)
-                    return -2;
+                    return ConstantDefine.S_Overflow;
                 else
-                    return 0;
+                    return ConstantDefine.S_OK;
             }
             catch
             {
                 // Any parse exception, such as a short line or a non-hex digit, is reported as a
                 // format error.
-                return -1;
+                return ConstantDefine.S_Fail;
             }
         }
         public byte[] InitByteArray(int size, int bit)
