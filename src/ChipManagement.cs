@@ -1173,12 +1173,12 @@ namespace BootISP
             chip.PageInfo.Generals = new List<PageOperationInfo.General>();
             chip.PageInfo.ConvertRules = new List<ConvertRule>();
 
-            int nn = 0;
+            int word_index = 0;
             StringBuilder sb = new StringBuilder();
-            while (nn < chip.PageInfo.Length)
+            while (word_index < chip.PageInfo.Length)
             {
                 sb.Append("FFFF");
-                nn++;
+                word_index++;
             }
             chip.PageInfo.CurrentString = sb.ToString();
 
