@@ -98,7 +98,7 @@ namespace BootISP
                 // proposed length is then address - validAddress, so the range ends right before
                 // the checksum.
                 crcAddress.Text = Convert.ToString(address / 4 * 4, 16).ToUpper().PadLeft(8, '0');
-                Length_lb.Text = Convert.ToString(Convert.ToInt32(crcAddress.Text, 16) - validAddress, 16).ToUpper().PadLeft(8, '0');
+                Length_lb.Text = Convert.ToString(address / 4 * 4 - validAddress, 16).ToUpper().PadLeft(8, '0');
             }
 
         }
